@@ -73,6 +73,11 @@ public class X509Tests
     [MemberData(nameof(ExtensionValues))]
     public void X1_ExtensionValueDecodesToAnEqualValue(Asn1Type value)
     {
+        AssertRoundTrip(value);
+    }
+
+    private static void AssertRoundTrip(Asn1Type value)
+    {
         Asn1Type decoded = (Asn1Type)Activator.CreateInstance(value.GetType());
         decoded.Decode(new Asn1BerDecodeBuffer(Der(value)), true, 0);
         Assert.Equal(value, decoded);
@@ -184,7 +189,7 @@ public class X509Tests
     [MemberData(nameof(AddressParts))]
     public void X4_AddressPartDecodesToAnEqualValue(Asn1Type value)
     {
-        X1_ExtensionValueDecodesToAnEqualValue(value);
+        AssertRoundTrip(value);
     }
 
     [Fact]
