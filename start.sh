@@ -26,4 +26,6 @@ mono stubs/EESWeb/bin/Debug/net48/EESWeb.exe "$WEB_PORT" examples/documents &
 WEB=$!
 trap 'kill $WEB 2>/dev/null' EXIT
 cd "$HOST"
+# Mono's thread pool must grow past the self-host's many waiting receives before the controller's
+# outgoing calls get a thread; a larger pool floor shortens that (about a minute after start).
 MONO_THREADS_PER_CPU=${MONO_THREADS_PER_CPU:-200} mono-service --no-daemon -l:/tmp/EESHost.lock EESServiceHost.exe
