@@ -26,6 +26,8 @@ mono stubs/EESWeb/bin/Debug/net48/EESWeb.exe "$WEB_PORT" examples/documents &
 WEB=$!
 trap 'kill $WEB 2>/dev/null' EXIT
 cd "$HOST"
+# A lock left by a service that was killed outright would keep mono-service from starting.
+pgrep -f "mono-service.*EESHost.lock" >/dev/null || rm -f /tmp/EESHost.lock
 # Mono's thread pool must grow past the self-host's many waiting receives before the controller's
 # outgoing calls get a thread; a larger pool floor shortens that (about a minute after start).
 MONO_THREADS_PER_CPU=${MONO_THREADS_PER_CPU:-200} mono-service --no-daemon -l:/tmp/EESHost.lock EESServiceHost.exe
