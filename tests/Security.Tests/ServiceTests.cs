@@ -46,14 +46,19 @@ public class ServiceTests : IClassFixture<ServiceFixture>
         return answer.Item2;
     }
 
-    /// <summary>The signature EESWeb stored for a document, checked; the signed content is returned.</summary>
-    private byte[] Signed(string name)
+    /// <summary>The signature EESWeb stored for a document, checked and taken away.</summary>
+    private SignedCms Signature(string name)
     {
         SignedCms cms = new SignedCms();
         cms.Decode(File.ReadAllBytes(Path.Combine(service.Documents, name + ".p7s")));
         cms.CheckSignature(true);
         File.Delete(Path.Combine(service.Documents, name + ".p7s"));
-        return cms.ContentInfo.Content;
+        return cms;
+    }
+
+    private byte[] Signed(string name)
+    {
+        return Signature(name).ContentInfo.Content;
     }
 
     private byte[] Document(string name)
@@ -180,8 +185,7 @@ public class ServiceTests : IClassFixture<ServiceFixture>
     public void C5_KepFileIsSignedWithItsSigningTime()
     {
         Assert.Equal("true", Ok("?besdocumentPaths=" + ServiceFixture.Web + "test.txt&bespin=1234"));
-        SignedCms cms = new SignedCms();
-        cms.Decode(File.ReadAllBytes(Path.Combine(service.Documents, "test.txt.p7s")));
+        SignedCms cms = Signature("test.txt");
         Assert.Equal("KEP\n", System.Text.Encoding.ASCII.GetString(cms.ContentInfo.Content));
         Pkcs9SigningTime time = cms.SignerInfos[0].SignedAttributes.Cast<System.Security.Cryptography.CryptographicAttributeObject>()
             .SelectMany(a => a.Values.Cast<System.Security.Cryptography.AsnEncodedData>()).OfType<Pkcs9SigningTime>().Single();

@@ -125,7 +125,7 @@ public class X509Tests
     {
         Assert.Throws<Asn1MissingRequiredException>(() => Decode<GeneralSubtree>("3000"));
         Assert.Throws<Asn1MissingRequiredException>(() => Decode<PolicyInformation>("3000"));
-        Assert.Throws<Asn1MissingRequiredException>(() => Decode<PolicyMappings_element>("30030601 2A".Replace(" ", "")));
+        Assert.Throws<Asn1MissingRequiredException>(() => Decode<PolicyMappings_element>("300306012A"));
         Assert.Throws<Asn1MissingRequiredException>(() => Decode<PolicyQualifierInfo>("300306012A"));
         Assert.Throws<Asn1MissingRequiredException>(() => Decode<RoleSyntax>("3000"));
         Assert.Throws<Asn1MissingRequiredException>(() => Decode<PresentationAddress>("3004A0020400"));
@@ -160,7 +160,7 @@ public class X509Tests
     public void X3_SetOfIsWrittenInDerOrderAndSequenceKeepsItsOrder()
     {
         RelativeDistinguishedName rdn = new RelativeDistinguishedName(new[] { CommonName, Country });
-        Assert.Equal("311F" + "30090603550406130254 52".Replace(" ", "") + "30120603550403130B54657374205369676E6572", Hex(rdn));
+        Assert.Equal("311F" + "3009060355040613025452" + "30120603550403130B54657374205369676E6572", Hex(rdn));
         Assert.Equal(new[] { Country, CommonName }, Decode<RelativeDistinguishedName>(Hex(rdn)).elements);
 
         RDNSequence name = new RDNSequence(new[] { new RelativeDistinguishedName(new[] { CommonName }), new RelativeDistinguishedName(new[] { Country }) });
@@ -199,7 +199,7 @@ public class X509Tests
             new[] { new Asn1OctetString(new byte[] { 9, 9 }), new Asn1OctetString(new byte[] { 1 }) }));
         Assert.Equal("300BA309310704010104020909", Hex(address));
         Assert.Equal("310613015814015A", Hex(new StreetAddress("X", "Z")));
-        Assert.Equal(new StreetAddress("X", "Z"), Decode<StreetAddress>("310614015A13015 8".Replace(" ", "")));
+        Assert.Equal(new StreetAddress("X", "Z"), Decode<StreetAddress>("310614015A130158"));
     }
 
     [Fact]
