@@ -13,6 +13,8 @@ using System.ServiceModel.Channels;
 using System.Collections.Concurrent;
 using KamuSMController.Classes;
 
+[assembly: log4net.Config.XmlConfigurator]
+
 
 namespace KamuSMController
 {

@@ -111,9 +111,11 @@ public class ServiceTests : IClassFixture<ServiceFixture>
     public void C1_OnlyLocalOrAllowedCallersAreServed()
     {
         Assert.Contains("Request is OK AllowedIPS NOT exist", Ok("?testPrm=x"));
+        int logged = Log().Length;
         Tuple<int, string, HttpResponseMessage> remote = service.Get("?cilCall=true", "http://127.0.0.1:19090/ees/Signer");
         Assert.Equal(500, remote.Item1);
         Assert.Contains("Sadece", remote.Item2);
+        Assert.Contains("AllowedRemoteIPs  NOT exist . Request is DENIED", Log().Substring(logged));
 
         // Mono's self-host gives no remote endpoint, so the allowed-IP branch gets a request carrying one.
         ServiceFixture.SetSetting("AllowedRemoteIPs", "127.0.0.2;127.0.0.3");
@@ -127,6 +129,13 @@ public class ServiceTests : IClassFixture<ServiceFixture>
         {
             ServiceFixture.SetSetting("AllowedRemoteIPs", "");
         }
+    }
+
+    /// <summary>The plug-in's log4net file, which the service's config puts in its own folder.</summary>
+    private static string Log()
+    {
+        using (StreamReader log = new StreamReader(new FileStream("EESServiceHost.log", FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+            return log.ReadToEnd();
     }
 
     private bool CheckFrom(string address)
