@@ -43,8 +43,11 @@ namespace EESServiceHost
                 var req = base.SendAsync(request, cancellationToken);
 
                 // Reading Result blocks until the inner handler finishes, so the CORS headers are
-                // added synchronously to every response.
-                req.Result.Headers.Add("Access-Control-Allow-Origin", "*");
+                // added synchronously to every response. Only a page of an origin listed in
+                // appSettings AllowedOrigins may read the answer.
+                IEnumerable<string> origin;
+                if (request.Headers.TryGetValues("Origin", out origin) && (ConfigurationManager.AppSettings["AllowedOrigins"] ?? "").Split(',').Contains(origin.First()))
+                    req.Result.Headers.Add("Access-Control-Allow-Origin", origin.First());
                 req.Result.Headers.Add("Access-Control-Allow-Methods", "POST, GET, OPTIONS, DELETE, PUT");
                 // Browsers may cache the preflight answer for this many seconds, 3628800 being 42
                 // days.

@@ -76,13 +76,23 @@ public class ServiceTests : IClassFixture<ServiceFixture>
     [Fact]
     public void H2_ResponsesCarryTheCorsHeaders()
     {
-        foreach (HttpResponseMessage response in new[] { service.Get("?cilCall=true").Item3, service.Get("?gccShort=true", "http://127.0.0.1:19090/ees/Signer").Item3 })
+        foreach (HttpResponseMessage response in new[] { FromPage(ServiceFixture.Signer + "?cilCall=true", "http://localhost:18085"),
+            FromPage("http://127.0.0.1:19090/ees/Signer?gccShort=true", "http://localhost:18085") })
         {
-            Assert.Equal("*", response.Headers.GetValues("Access-Control-Allow-Origin").Single());
+            Assert.Equal("http://localhost:18085", response.Headers.GetValues("Access-Control-Allow-Origin").Single());
             Assert.Equal("POST, GET, OPTIONS, DELETE, PUT", response.Headers.GetValues("Access-Control-Allow-Methods").Single());
             Assert.Equal("3628800", response.Headers.GetValues("Access-Control-Max-Age").Single());
             Assert.Contains("client-security-token", response.Headers.GetValues("Access-Control-Allow-Headers").Single());
         }
+        // A page of an origin that AllowedOrigins does not list may not read the answer.
+        Assert.False(FromPage(ServiceFixture.Signer + "?cilCall=true", "http://pages.example").Headers.Contains("Access-Control-Allow-Origin"));
+    }
+
+    private HttpResponseMessage FromPage(string address, string origin)
+    {
+        HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, address);
+        request.Headers.Add("Origin", origin);
+        return service.Client.SendAsync(request).Result;
     }
 
     [Fact]
