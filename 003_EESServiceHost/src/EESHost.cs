@@ -148,23 +148,21 @@ namespace EESServiceHost
         }
         protected override void OnStop()
         {
-            try
+            // A failing Kill (the process has just exited) does not keep the others running.
+            foreach(var item in PROCESSES)
             {
-                // One failing Kill ends the loop, leaving later processes running, because the
-                // catch wraps the whole loop.
-                foreach(var item in PROCESSES)
+                try
                 {
                     if (!item.HasExited)
                     {
                         item.Kill();
                     }
                 }
+                catch (Exception ex)
+                {
+                }
             }
-            catch (Exception ex)
-            {
-            }
-            // CloseAsync is not awaited, so Dispose may run before closing finishes.
-            server.CloseAsync();
+            server.CloseAsync().Wait();
             server.Dispose();
         }
     }
