@@ -79,7 +79,7 @@ namespace KamuSMController
         {
             if (System.Configuration.ConfigurationSettings.AppSettings["AllowedRemoteIPs"] != null && System.Configuration.ConfigurationSettings.AppSettings["AllowedRemoteIPs"].Length > 5)
             {
-                if (System.Configuration.ConfigurationSettings.AppSettings["AllowedRemoteIPs"].Contains(GetClientIp(Request)))
+                if (System.Configuration.ConfigurationSettings.AppSettings["AllowedRemoteIPs"].Split(',', ';', ' ').Contains(GetClientIp(Request)))
                     return GetClientIp(Request) + "  Request is OK AllowedIPS exists  AllowedIPS=" + System.Configuration.ConfigurationSettings.AppSettings["AllowedRemoteIPs"];
                 else
                     return GetClientIp(Request) + "  Request is DENIED  AllowedIPS exists AllowedIPS=" + System.Configuration.ConfigurationSettings.AppSettings["AllowedRemoteIPs"];
@@ -87,7 +87,7 @@ namespace KamuSMController
             }
             else
             {
-                if (Request.RequestUri.Host == "localhost")
+                if (Request.RequestUri.Host == "localhost" && (GetClientIp(Request) == null || IPAddress.IsLoopback(IPAddress.Parse(GetClientIp(Request)))))
                     return GetClientIp(Request) + "  Request is OK AllowedIPS NOT exist AllowedIPS=" + System.Configuration.ConfigurationSettings.AppSettings["AllowedRemoteIPs"];
                 else
                     return GetClientIp(Request) + "  Request is DENIED  AllowedIPS NOT exist  AllowedIPS=" + System.Configuration.ConfigurationSettings.AppSettings["AllowedRemoteIPs"];
@@ -102,7 +102,7 @@ namespace KamuSMController
         {
             if (System.Configuration.ConfigurationSettings.AppSettings["AllowedRemoteIPs"] != null && System.Configuration.ConfigurationSettings.AppSettings["AllowedRemoteIPs"].Length > 5)
             {
-                if (System.Configuration.ConfigurationSettings.AppSettings["AllowedRemoteIPs"].Contains(GetClientIp(Request)))
+                if (System.Configuration.ConfigurationSettings.AppSettings["AllowedRemoteIPs"].Split(',', ';', ' ').Contains(GetClientIp(Request)))
                     return true;
                 else
                 {
@@ -119,7 +119,9 @@ namespace KamuSMController
             }
             else
             {
-                if (Request.RequestUri.Host == "localhost")
+                // The Host header is the caller's to choose: where the host gives the caller's
+                // address, a local call must also come from this machine.
+                if (Request.RequestUri.Host == "localhost" && (GetClientIp(Request) == null || IPAddress.IsLoopback(IPAddress.Parse(GetClientIp(Request)))))
                     return true;
 
                 else
@@ -128,7 +130,7 @@ namespace KamuSMController
                     {
                         System.Diagnostics.StackTrace stackTrace = new System.Diagnostics.StackTrace();           // get call stack
                         System.Diagnostics.StackFrame[] stackFrames = stackTrace.GetFrames();  // get method calls (frames)
-                        LOGGER.Debug(stackFrames[1].ToString() + "AllowedRemoteIPs  NOT exist . Request is DENIED AllowedIPS=" + System.Configuration.ConfigurationSettings.AppSettings["AllowedRemoteIPs"].ToString() + " Request IS=" + GetClientIp(Request));
+                        LOGGER.Debug(stackFrames[1].ToString() + "AllowedRemoteIPs  NOT exist . Request is DENIED AllowedIPS=" + System.Configuration.ConfigurationSettings.AppSettings["AllowedRemoteIPs"] + " Request IS=" + GetClientIp(Request));
                     }
                     throw new ArgumentException("Sadece kullanıcı makinasından veya yetkili makinadan çağrılabilir");
                 }

@@ -127,13 +127,15 @@ public class ServiceTests : IClassFixture<ServiceFixture>
         Assert.Contains("Sadece", remote.Item2);
         Assert.Contains("AllowedRemoteIPs  NOT exist . Request is DENIED", Log().Substring(logged));
 
-        // Mono's self-host gives no remote endpoint, so the allowed-IP branch gets a request carrying one.
-        ServiceFixture.SetSetting("AllowedRemoteIPs", "127.0.0.2;127.0.0.3");
+        // Mono's self-host gives no remote endpoint, so these calls get a request carrying one.
+        // A caller from another machine that names the service localhost is not local.
+        Refuse(() => CheckFrom("203.0.113.5", "localhost"));
+        ServiceFixture.SetSetting("AllowedRemoteIPs", "127.0.0.21;127.0.0.3");
         try
         {
             Assert.True(CheckFrom("127.0.0.3"));
-            Exception refused = Assert.Throws<TargetInvocationException>(() => CheckFrom("127.0.0.9"));
-            Assert.IsType<ArgumentException>(refused.InnerException);
+            // Only a whole entry of the list allows, not a part of one.
+            Refuse(() => CheckFrom("127.0.0.2"));
         }
         finally
         {
@@ -148,11 +150,17 @@ public class ServiceTests : IClassFixture<ServiceFixture>
             return log.ReadToEnd();
     }
 
-    private bool CheckFrom(string address)
+    private static void Refuse(Func<bool> check)
+    {
+        Exception refused = Assert.Throws<TargetInvocationException>(() => check());
+        Assert.IsType<ArgumentException>(refused.InnerException);
+    }
+
+    private bool CheckFrom(string address, string host = "signer.example")
     {
         Type type = service.Plugin.GetType("KamuSMController.SignerController");
         ApiController controller = (ApiController)Activator.CreateInstance(type);
-        controller.Request = new HttpRequestMessage(HttpMethod.Get, "http://signer.example/ees/Signer?cilCall=true");
+        controller.Request = new HttpRequestMessage(HttpMethod.Get, "http://" + host + "/ees/Signer?cilCall=true");
         controller.Request.Properties[RemoteEndpointMessageProperty.Name] = new RemoteEndpointMessageProperty(address, 5000);
         return (bool)type.GetMethod("CheckIsLocalCall").Invoke(controller, new object[] { true });
     }
