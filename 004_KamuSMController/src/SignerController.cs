@@ -29,6 +29,8 @@ namespace KamuSMController
         public static string externalcallmethod =null;
         public static string externalargumentexception = null;
         public static ExternalCallParameters externalCallParameters = new ExternalCallParameters();
+        // Held while a caller waits for the tray to be free and claims it, so that no two callers claim it at once.
+        private static readonly object externalCallLock = new object();
 
         private static Boolean checkBIZDocsTray()
         {
@@ -197,19 +199,22 @@ namespace KamuSMController
             if (checkBIZDocsTray())
             {
                 int schk = 0;
-                while (waitforexternalcall)
+                lock (externalCallLock)
                 {
-                    System.Threading.Thread.Sleep(100);
-                    schk++;
-                    if (schk == 600)//1 minute
+                    while (waitforexternalcall)
                     {
-                        waitforexternalcall = false;
-                        throw new ArgumentException("BIZDOcs trayden cevap alınamadı");
+                        System.Threading.Thread.Sleep(100);
+                        schk++;
+                        if (schk == 600)//1 minute
+                        {
+                            waitforexternalcall = false;
+                            throw new ArgumentException("BIZDOcs trayden cevap alınamadı");
 
+                        }
                     }
-                }
 
-                waitforexternalcall = true;
+                    waitforexternalcall = true;
+                }
                 externalCallParameters = new ExternalCallParameters();
                 externalCallParameters.DocumentPath = sdocumentPath;
                 externalCallParameters.Pin = spin;
@@ -344,20 +349,23 @@ namespace KamuSMController
             {
 
                 int schk = 0;
-                while (waitforexternalcall)
+                lock (externalCallLock)
                 {
-                    System.Threading.Thread.Sleep(100);
-                    schk++;
-                    if (schk == 600)//1 minute
+                    while (waitforexternalcall)
                     {
-                        waitforexternalcall = false;
-                        throw new ArgumentException("BIZDOcs trayden cevap alınamadı");
+                        System.Threading.Thread.Sleep(100);
+                        schk++;
+                        if (schk == 600)//1 minute
+                        {
+                            waitforexternalcall = false;
+                            throw new ArgumentException("BIZDOcs trayden cevap alınamadı");
 
+                        }
                     }
+
+
+                    waitforexternalcall = true;
                 }
-
-
-                waitforexternalcall = true;
                 externalCallParameters = new ExternalCallParameters();
                 externalCallParameters.DocumentPath = documentPathP4;
                 externalCallParameters.Pin = pinP4;
@@ -482,19 +490,22 @@ namespace KamuSMController
 
 
                 int schk = 0;
-                while (waitforexternalcall)
+                lock (externalCallLock)
                 {
-                    System.Threading.Thread.Sleep(100);
-                    schk++;
-                    if (schk == 600)//1 minute
+                    while (waitforexternalcall)
                     {
-                        waitforexternalcall = false;
-                        throw new ArgumentException("BIZDOcs trayden cevap alınamadı");
+                        System.Threading.Thread.Sleep(100);
+                        schk++;
+                        if (schk == 600)//1 minute
+                        {
+                            waitforexternalcall = false;
+                            throw new ArgumentException("BIZDOcs trayden cevap alınamadı");
 
+                        }
                     }
-                }
 
-                waitforexternalcall = true;
+                    waitforexternalcall = true;
+                }
                 externalCallParameters = new ExternalCallParameters();
                 externalCallParameters.DocumentPath = documentPath;
                 externalCallParameters.Pin = pin;
@@ -638,19 +649,22 @@ namespace KamuSMController
                 if (checkBIZDocsTray())
                 {
                     int schk = 0;
-                    while (waitforexternalcall)
+                    lock (externalCallLock)
                     {
-                        System.Threading.Thread.Sleep(100);
-                        schk++;
-                        if (schk == 600)//1 minute
+                        while (waitforexternalcall)
                         {
-                            waitforexternalcall = false;
-                            throw new ArgumentException("BIZDOcs trayden cevap alınamadı");
+                            System.Threading.Thread.Sleep(100);
+                            schk++;
+                            if (schk == 600)//1 minute
+                            {
+                                waitforexternalcall = false;
+                                throw new ArgumentException("BIZDOcs trayden cevap alınamadı");
 
+                            }
                         }
-                    }
 
-                    waitforexternalcall = true;
+                        waitforexternalcall = true;
+                    }
                     externalCallParameters = new ExternalCallParameters();
                     externalCallParameters.DocumentPath = "";
                     externalCallParameters.Pin = "";
@@ -753,19 +767,22 @@ namespace KamuSMController
             {
 
                 int schk = 0;
-                while (waitforexternalcall)
+                lock (externalCallLock)
                 {
-                    System.Threading.Thread.Sleep(100);
-                    schk++;
-                    if (schk == 600)//1 minute
+                    while (waitforexternalcall)
                     {
-                        waitforexternalcall = false;
-                        throw new ArgumentException("BIZDOcs trayden cevap alınamadı");
+                        System.Threading.Thread.Sleep(100);
+                        schk++;
+                        if (schk == 600)//1 minute
+                        {
+                            waitforexternalcall = false;
+                            throw new ArgumentException("BIZDOcs trayden cevap alınamadı");
 
+                        }
                     }
-                }
 
-                waitforexternalcall = true;
+                    waitforexternalcall = true;
+                }
                 externalCallParameters = new ExternalCallParameters();
                 externalCallParameters.DocumentPath = mdocumentPathsP4.Replace(",", "+++");
                 externalCallParameters.Pin = mpinP4;
@@ -897,19 +914,22 @@ namespace KamuSMController
             {
 
                 int schk = 0;
-                while (waitforexternalcall)
+                lock (externalCallLock)
                 {
-                    System.Threading.Thread.Sleep(100);
-                    schk++;
-                    if (schk == 600)//1 minute
+                    while (waitforexternalcall)
                     {
-                        waitforexternalcall = false;
-                        throw new ArgumentException("BIZDOcs trayden cevap alınamadı");
+                        System.Threading.Thread.Sleep(100);
+                        schk++;
+                        if (schk == 600)//1 minute
+                        {
+                            waitforexternalcall = false;
+                            throw new ArgumentException("BIZDOcs trayden cevap alınamadı");
 
+                        }
                     }
-                }
 
-                waitforexternalcall = true;
+                    waitforexternalcall = true;
+                }
                 externalCallParameters = new ExternalCallParameters();
                 externalCallParameters.DocumentPath = mdocumentPaths.Replace(",", "+++"); ;
                 externalCallParameters.Pin = mpin;
@@ -1059,19 +1079,22 @@ namespace KamuSMController
             {
 
                 int schk = 0;
-                while (waitforexternalcall)
+                lock (externalCallLock)
                 {
-                    System.Threading.Thread.Sleep(100);
-                    schk++;
-                    if (schk == 600)//1 minute
+                    while (waitforexternalcall)
                     {
-                        waitforexternalcall = false;
-                        throw new ArgumentException("BIZDOcs trayden cevap alınamadı");
+                        System.Threading.Thread.Sleep(100);
+                        schk++;
+                        if (schk == 600)//1 minute
+                        {
+                            waitforexternalcall = false;
+                            throw new ArgumentException("BIZDOcs trayden cevap alınamadı");
 
+                        }
                     }
-                }
 
-                waitforexternalcall = true;
+                    waitforexternalcall = true;
+                }
                 externalCallParameters = new ExternalCallParameters();
                 externalCallParameters.DocumentPath = besdocumentPaths;
                 externalCallParameters.Pin = bespin;
