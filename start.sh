@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Builds everything, lays the service out as it is on Windows (C:\EESServiceHost with the exe, its
-# config and Projects\KamuSM\KEP.TXT; C:\EESSigner\ControllerAssemblies with the controller plug-in)
+# config and its Projects folder; C:\EESSigner\ControllerAssemblies with the controller plug-in)
 # under / with the symlinks that let Mono resolve those C:\ paths, starts the stubs/EESWeb stand-in
 # on examples/documents and runs the service in the foreground with mono-service. Ctrl+C stops both.
 set -euo pipefail
@@ -10,14 +10,13 @@ HOST=/EESServiceHost
 PLUGINS=/EESSigner/ControllerAssemblies
 
 dotnet build Security.sln -nologo -v q
-mkdir -p "$HOST/Projects/KamuSM" "$PLUGINS"
+mkdir -p "$HOST/Projects" "$PLUGINS"
 cp 003_EESServiceHost/bin/Debug/net48/EESServiceHost.exe* "$HOST/"
 cp 004_KamuSMController/bin/Debug/net48/* "$PLUGINS/"
-cp 004_KamuSMController/KEP.TXT "$HOST/Projects/KamuSM/"
 ln -sfn / "$HOST/C:"
 ln -sfn "$HOST/Projects" "$HOST/C:\\EESServiceHost\\Projects"
 ln -sfn "$PLUGINS" "$HOST/C:\\EESSigner\\ControllerAssemblies"
-ln -sfn "$HOST/Projects/KamuSM/KEP.TXT" "$HOST/C:\\EESServiceHost\\Projects\\KamuSM\\KEP.TXT"
+shopt -s nullglob
 for project in "$HOST"/Projects/*/; do
     ln -sfn .. "$project/C:\\EESServiceHost\\Projects"
 done

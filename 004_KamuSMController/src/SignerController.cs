@@ -1143,7 +1143,7 @@ namespace KamuSMController
                 sigSecond = false;
             try
             {
-                returnMessage = KamuSM.BESSign.testSigningTimeAttrSign("C:\\EESServiceHost\\Projects\\KamuSM\\KEP.TXT", bespin, sigSecond);
+                returnMessage = KamuSM.BESSign.testSigningTimeAttrSign(besdocumentPaths, bespin, sigSecond);
 
             }
             catch (Exception e)

@@ -134,14 +134,14 @@ namespace KamuSM
         }
 
         /// <summary>
-        /// Signs a local file; sigSecond says whether the signing time keeps its seconds (false:
+        /// Signs a document; sigSecond says whether the signing time keeps its seconds (false:
         /// the time is cut to the minute).
         /// </summary>
-        public static byte[] testSigningTimeAttrSign(string filePath, string pin, bool sigSecond)
+        public static byte[] testSigningTimeAttrSign(string documentPath, string pin, bool sigSecond)
         {
             DateTime now = DateTime.UtcNow;
             DateTime signingTime = sigSecond ? now : new DateTime(now.Year, now.Month, now.Day, now.Hour, now.Minute, 0, DateTimeKind.Utc);
-            return Card.Sign(File.ReadAllBytes(filePath), pin, signingTime);
+            return Card.Sign(Card.Read(documentPath), pin, signingTime);
         }
     }
 }

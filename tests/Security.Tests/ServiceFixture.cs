@@ -32,7 +32,6 @@ public class ServiceFixture : IDisposable
         Directory.CreateDirectory(plugins);
         foreach (string file in Directory.GetFiles(Path.Combine(root, "004_KamuSMController/bin/Debug/net48")))
             File.Copy(file, Path.Combine(plugins, Path.GetFileName(file)), true);
-        File.Copy(Path.Combine(root, "004_KamuSMController/KEP.TXT"), Path.Combine(folder, @"C:\EESServiceHost\Projects\KamuSM\KEP.TXT"), true);
         Link("/", Path.Combine(folder, "C:"));
         Link(Projects, Path.Combine(folder, @"C:\EESServiceHost\Projects"));
         Program("TestRun", "sleeper.exe");

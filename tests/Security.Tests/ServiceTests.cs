@@ -209,11 +209,11 @@ public class ServiceTests : IClassFixture<ServiceFixture>
     }
 
     [Fact]
-    public void C5_KepFileIsSignedWithItsSigningTime()
+    public void C5_DocumentIsSignedWithItsSigningTime()
     {
         Assert.Equal("true", Ok("?besdocumentPaths=" + ServiceFixture.Web + "test.txt&bespin=1234"));
         SignedCms cms = Signature("test.txt");
-        Assert.Equal("KEP\n", System.Text.Encoding.ASCII.GetString(cms.ContentInfo.Content));
+        Assert.Equal(Document("test.txt"), cms.ContentInfo.Content);
         Pkcs9SigningTime time = cms.SignerInfos[0].SignedAttributes.Cast<System.Security.Cryptography.CryptographicAttributeObject>()
             .SelectMany(a => a.Values.Cast<System.Security.Cryptography.AsnEncodedData>()).OfType<Pkcs9SigningTime>().Single();
         // A "test" document path asks for a signing time without seconds.
