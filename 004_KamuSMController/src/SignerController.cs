@@ -295,9 +295,8 @@ namespace KamuSMController
                 byte[] bytebase64 = GetBytes(signedb64);
                 request.ContentLength = bytebase64.Length;
                 LOGGER.Debug("SignDocument.GetRequestStream before");
-                Stream requestStream = request.GetRequestStream();
-                requestStream.Write(bytebase64, 0, bytebase64.Length);
-                requestStream.Close();
+                using (Stream requestStream = request.GetRequestStream())
+                    requestStream.Write(bytebase64, 0, bytebase64.Length);
                 LOGGER.Debug("SignDocument.GetRequestStream after");
                 WebResponse response = request.GetResponse();
                 response.Close();
@@ -305,13 +304,13 @@ namespace KamuSMController
             catch (WebException ex)
             {
                 WebResponse errResp = ex.Response;
-                using (Stream respStream = errResp.GetResponseStream())
+                using (Stream respStream = errResp?.GetResponseStream() ?? Stream.Null)
                 {
                     StreamReader reader = new StreamReader(respStream);
                     string text = reader.ReadToEnd();
                     var xdoc = new XmlDocument();
                     xdoc.XmlResolver = null;
-                    xdoc.LoadXml(text);
+                    try { xdoc.LoadXml(text); } catch (XmlException) { }
                     var node = xdoc.GetElementsByTagName("faultstring");
                     if (node != null && node.Count > 0 && !String.IsNullOrEmpty(node[0].InnerText))
                     {
@@ -322,7 +321,8 @@ namespace KamuSMController
                    
                     
                 }
-                LOGGER.Debug("SignStamp exception" + ex.InnerException.ToString());
+                LOGGER.Debug("SignStamp exception" + ex.ToString());
+                throw new ArgumentException(ex.Message);
 
          
 
@@ -438,9 +438,8 @@ namespace KamuSMController
                 byte[] bytebase64 = GetBytes(signedb64);
                 request.ContentLength = bytebase64.Length;
                 LOGGER.Debug("SignDocumentP4.GetRequestStream before");
-                Stream requestStream = request.GetRequestStream();
-                requestStream.Write(bytebase64, 0, bytebase64.Length);
-                requestStream.Close();
+                using (Stream requestStream = request.GetRequestStream())
+                    requestStream.Write(bytebase64, 0, bytebase64.Length);
                 LOGGER.Debug("SignDocumentP4.GetRequestStream after");
                 WebResponse response = request.GetResponse();
                 response.Close();
@@ -448,13 +447,13 @@ namespace KamuSMController
             catch (WebException ex)
             {
                 WebResponse errResp = ex.Response;
-                using (Stream respStream = errResp.GetResponseStream())
+                using (Stream respStream = errResp?.GetResponseStream() ?? Stream.Null)
                 {
                     StreamReader reader = new StreamReader(respStream);
                     string text = reader.ReadToEnd();
                     var xdoc = new XmlDocument();
                     xdoc.XmlResolver = null;
-                    xdoc.LoadXml(text);
+                    try { xdoc.LoadXml(text); } catch (XmlException) { }
                     var node = xdoc.GetElementsByTagName("faultstring");
                     if (node != null && node.Count > 0 && !String.IsNullOrEmpty(node[0].InnerText))
                     {
@@ -465,7 +464,8 @@ namespace KamuSMController
                     
 
                 }
-                LOGGER.Debug("SignDocumentP4 exception" + ex.InnerException.ToString());
+                LOGGER.Debug("SignDocumentP4 exception" + ex.ToString());
+                throw new ArgumentException(ex.Message);
 
             }
 
@@ -601,9 +601,8 @@ namespace KamuSMController
                 byte[] bytebase64 = GetBytes(signedb64);
                 request.ContentLength = bytebase64.Length;
                 LOGGER.Debug("SignDocument.GetRequestStream before");
-                Stream requestStream = request.GetRequestStream();
-                requestStream.Write(bytebase64, 0, bytebase64.Length);
-                requestStream.Close();
+                using (Stream requestStream = request.GetRequestStream())
+                    requestStream.Write(bytebase64, 0, bytebase64.Length);
                 LOGGER.Debug("SignDocument.GetRequestStream after");
                 WebResponse response = request.GetResponse();
                 response.Close();
@@ -611,13 +610,13 @@ namespace KamuSMController
             catch (WebException ex)
             {
                 WebResponse errResp = ex.Response;
-                using (Stream respStream = errResp.GetResponseStream())
+                using (Stream respStream = errResp?.GetResponseStream() ?? Stream.Null)
                 {
                     StreamReader reader = new StreamReader(respStream);
                     string text = reader.ReadToEnd();
                     var xdoc = new XmlDocument();
                     xdoc.XmlResolver = null;
-                    xdoc.LoadXml(text);
+                    try { xdoc.LoadXml(text); } catch (XmlException) { }
                     var node = xdoc.GetElementsByTagName("faultstring");
                     if (node != null && node.Count > 0 && !String.IsNullOrEmpty(node[0].InnerText))
                     {
@@ -628,7 +627,8 @@ namespace KamuSMController
                     
 
                 }
-                LOGGER.Debug("SignDocument exception" + ex.InnerException.ToString());
+                LOGGER.Debug("SignDocument exception" + ex.ToString());
+                throw new ArgumentException(ex.Message);
 
             }
 
@@ -860,9 +860,8 @@ namespace KamuSMController
                     byte[] bytebase64 = GetBytes(signedb64);
                     request.ContentLength = bytebase64.Length;
                     LOGGER.Debug("MultiSignDocumentP4.GetRequestStream before");
-                    Stream requestStream = request.GetRequestStream();
-                    requestStream.Write(bytebase64, 0, bytebase64.Length);
-                    requestStream.Close();
+                    using (Stream requestStream = request.GetRequestStream())
+                        requestStream.Write(bytebase64, 0, bytebase64.Length);
                     LOGGER.Debug("MultiSignDocumentP4.GetRequestStream after");
                     WebResponse response = request.GetResponse();
                     response.Close();
@@ -870,13 +869,13 @@ namespace KamuSMController
                 catch (WebException ex)
                 {
                     WebResponse errResp = ex.Response;
-                    using (Stream respStream = errResp.GetResponseStream())
+                    using (Stream respStream = errResp?.GetResponseStream() ?? Stream.Null)
                     {
                         StreamReader reader = new StreamReader(respStream);
                         string text = reader.ReadToEnd();
                         var xdoc = new XmlDocument();
                         xdoc.XmlResolver = null;
-                        xdoc.LoadXml(text);
+                        try { xdoc.LoadXml(text); } catch (XmlException) { }
                         var node = xdoc.GetElementsByTagName("faultstring");
                         if (node != null && node.Count > 0 && !String.IsNullOrEmpty(node[0].InnerText))
                         {
@@ -886,7 +885,8 @@ namespace KamuSMController
                         }
                         
                     }
-                    LOGGER.Debug("MultiSignDocumentP4 exception" + ex.InnerException.ToString());
+                    LOGGER.Debug("MultiSignDocumentP4 exception" + ex.ToString());
+                    throw new ArgumentException(ex.Message);
 
                 }
 
@@ -1029,9 +1029,8 @@ namespace KamuSMController
                     byte[] bytebase64 = GetBytes(signedb64);
                     request.ContentLength = bytebase64.Length;
                     LOGGER.Debug("SignDocument.GetRequestStream before");
-                    Stream requestStream = request.GetRequestStream();
-                    requestStream.Write(bytebase64, 0, bytebase64.Length);
-                    requestStream.Close();
+                    using (Stream requestStream = request.GetRequestStream())
+                        requestStream.Write(bytebase64, 0, bytebase64.Length);
                     LOGGER.Debug("SignDocument.GetRequestStream after");
                     WebResponse response = request.GetResponse();
                     response.Close();
@@ -1039,13 +1038,13 @@ namespace KamuSMController
                 catch (WebException ex)
                 {
                     WebResponse errResp = ex.Response;
-                    using (Stream respStream = errResp.GetResponseStream())
+                    using (Stream respStream = errResp?.GetResponseStream() ?? Stream.Null)
                     {
                         StreamReader reader = new StreamReader(respStream);
                         string text = reader.ReadToEnd();
                         var xdoc = new XmlDocument();
                         xdoc.XmlResolver = null;
-                        xdoc.LoadXml(text);
+                        try { xdoc.LoadXml(text); } catch (XmlException) { }
                         var node = xdoc.GetElementsByTagName("faultstring");
                         if (node != null && node.Count > 0 && !String.IsNullOrEmpty(node[0].InnerText))
                         {
@@ -1056,7 +1055,8 @@ namespace KamuSMController
                         
 
                     }
-                    LOGGER.Debug("MultiDocumentSign exception" + ex.InnerException.ToString());
+                    LOGGER.Debug("MultiDocumentSign exception" + ex.ToString());
+                    throw new ArgumentException(ex.Message);
 
                 }
 
@@ -1169,9 +1169,8 @@ namespace KamuSMController
                 byte[] bytebase64 = GetBytes(signedb64);
                 request.ContentLength = bytebase64.Length;
                 LOGGER.Debug("SignDocument.GetRequestStream before");
-                Stream requestStream = request.GetRequestStream();
-                requestStream.Write(bytebase64, 0, bytebase64.Length);
-                requestStream.Close();
+                using (Stream requestStream = request.GetRequestStream())
+                    requestStream.Write(bytebase64, 0, bytebase64.Length);
                 LOGGER.Debug("SignDocument.GetRequestStream after");
                 WebResponse response = request.GetResponse();
                 response.Close();
@@ -1179,13 +1178,13 @@ namespace KamuSMController
             catch (WebException ex)
             {
                 WebResponse errResp = ex.Response;
-                using (Stream respStream = errResp.GetResponseStream())
+                using (Stream respStream = errResp?.GetResponseStream() ?? Stream.Null)
                 {
                     StreamReader reader = new StreamReader(respStream);
                     string text = reader.ReadToEnd();
                     var xdoc = new XmlDocument();
                     xdoc.XmlResolver = null;
-                    xdoc.LoadXml(text);
+                    try { xdoc.LoadXml(text); } catch (XmlException) { }
                     var node = xdoc.GetElementsByTagName("faultstring");
                     if (node != null && node.Count > 0 && !String.IsNullOrEmpty(node[0].InnerText))
                     {
@@ -1195,7 +1194,8 @@ namespace KamuSMController
                     }
                     
                 }
-                LOGGER.Debug("SignDocument exception" + ex.InnerException.ToString());
+                LOGGER.Debug("SignDocument exception" + ex.ToString());
+                throw new ArgumentException(ex.Message);
 
             }
 
