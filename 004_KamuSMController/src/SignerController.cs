@@ -75,6 +75,16 @@ namespace KamuSMController
             }
         }
 
+        /// <summary>
+        /// The Host header is the caller's to choose: where the host gives the caller's address, a
+        /// local call must also come from this machine.
+        /// </summary>
+        private bool IsLoopbackCaller()
+        {
+            string ip = GetClientIp(Request);
+            return ip == null || IPAddress.IsLoopback(IPAddress.Parse(ip));
+        }
+
 
         [HttpGet]
         public string ReturnCallerIPInfo(string testPrm)
@@ -89,7 +99,7 @@ namespace KamuSMController
             }
             else
             {
-                if (Request.RequestUri.Host == "localhost" && (GetClientIp(Request) == null || IPAddress.IsLoopback(IPAddress.Parse(GetClientIp(Request)))))
+                if (Request.RequestUri.Host == "localhost" && IsLoopbackCaller())
                     return GetClientIp(Request) + "  Request is OK AllowedIPS NOT exist AllowedIPS=" + System.Configuration.ConfigurationSettings.AppSettings["AllowedRemoteIPs"];
                 else
                     return GetClientIp(Request) + "  Request is DENIED  AllowedIPS NOT exist  AllowedIPS=" + System.Configuration.ConfigurationSettings.AppSettings["AllowedRemoteIPs"];
@@ -121,9 +131,7 @@ namespace KamuSMController
             }
             else
             {
-                // The Host header is the caller's to choose: where the host gives the caller's
-                // address, a local call must also come from this machine.
-                if (Request.RequestUri.Host == "localhost" && (GetClientIp(Request) == null || IPAddress.IsLoopback(IPAddress.Parse(GetClientIp(Request)))))
+                if (Request.RequestUri.Host == "localhost" && IsLoopbackCaller())
                     return true;
 
                 else
