@@ -11,8 +11,8 @@ PLUGINS=/EESSigner/ControllerAssemblies
 
 dotnet build Security.sln -nologo -v q
 mkdir -p "$HOST/Projects" "$PLUGINS"
-cp 003_EESServiceHost/bin/Debug/net48/EESServiceHost.exe* "$HOST/"
-cp 004_KamuSMController/bin/Debug/net48/* "$PLUGINS/"
+cp EESServiceHost/bin/Debug/net48/EESServiceHost.exe* "$HOST/"
+cp KamuSMController/bin/Debug/net48/* "$PLUGINS/"
 ln -sfn / "$HOST/C:"
 ln -sfn "$HOST/Projects" "$HOST/C:\\EESServiceHost\\Projects"
 ln -sfn "$PLUGINS" "$HOST/C:\\EESSigner\\ControllerAssemblies"

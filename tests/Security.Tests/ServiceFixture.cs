@@ -30,7 +30,7 @@ public class ServiceFixture : IDisposable
             root = Path.GetDirectoryName(root.TrimEnd('/'));
         string plugins = Path.Combine(folder, @"C:\EESSigner\ControllerAssemblies");
         Directory.CreateDirectory(plugins);
-        foreach (string file in Directory.GetFiles(Path.Combine(root, "004_KamuSMController/bin/Debug/net48")))
+        foreach (string file in Directory.GetFiles(Path.Combine(root, "KamuSMController/bin/Debug/net48")))
             File.Copy(file, Path.Combine(plugins, Path.GetFileName(file)), true);
         Link("/", Path.Combine(folder, "C:"));
         Link(Projects, Path.Combine(folder, @"C:\EESServiceHost\Projects"));
