@@ -2,7 +2,7 @@ using System.IO;
 using System;
 using Com.Objsys.Asn1.Runtime;
 
-namespace tr .gov .galrebex .renvevik .esya .asn .x509
+namespace tr.gov.galrebex.renvevik.esya.asn.x509
 {
 	/// <summary>
 	/// A SEQUENCE of a required object identifier followed by a required open-type qualifier,

@@ -1,7 +1,7 @@
 using System;
 using Com.Objsys.Asn1.Runtime;
 
-namespace tr  .gov .galrebex .renvevik .esya .asn .x509
+namespace tr.gov.galrebex.renvevik.esya.asn.x509
 {
 	/// <summary>
 	/// Adds no fields. It reuses PDSParameter for its printable/teletex pair and its coding.

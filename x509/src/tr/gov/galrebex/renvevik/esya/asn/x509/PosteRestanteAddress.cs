@@ -1,7 +1,7 @@
 using System;
 using Com.Objsys.Asn1.Runtime;
 
-namespace tr  .gov .galrebex .renvevik .esya .asn .x509
+namespace tr.gov.galrebex.renvevik.esya.asn.x509
 {
 	/// <summary>
 	/// Adds no fields. Encoding, decoding and the printable/teletex pair all come from

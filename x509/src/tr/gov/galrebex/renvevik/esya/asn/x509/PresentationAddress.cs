@@ -2,7 +2,7 @@ using System.IO;
 using System;
 using Com.Objsys.Asn1.Runtime;
 
-namespace tr .gov .galrebex .renvevik .esya .asn .x509
+namespace tr.gov.galrebex.renvevik.esya.asn.x509
 {
 	/// <summary>
 	/// A SEQUENCE of three optional selectors under context tags [0] to [2], plus the required

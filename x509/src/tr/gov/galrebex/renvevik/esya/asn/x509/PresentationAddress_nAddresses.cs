@@ -3,7 +3,7 @@ using Com.Objsys.Asn1.Runtime;
 using System.Collections;
 using System.IO;
 
-namespace tr .gov .galrebex .renvevik .esya .asn .x509
+namespace tr.gov.galrebex.renvevik.esya.asn.x509
 {
     /// <summary>
     /// A SET OF octet strings with at least one entry, carried inside an explicit [3] tag.

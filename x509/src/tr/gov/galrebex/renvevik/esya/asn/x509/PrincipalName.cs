@@ -2,7 +2,7 @@ using System;
 using Com.Objsys.Asn1.Runtime;
 using System.IO;
 
-namespace tr  .gov .galrebex .renvevik .esya .asn .x509
+namespace tr.gov.galrebex.renvevik.esya.asn.x509
 {
     /// <summary>
     /// A SEQUENCE of a required integer name_type under [0] and a required name_string under [1],
