@@ -191,38 +191,36 @@ public class IssuingDistributionPoint : Asn1Type {
 		        int Asn1Init1 = ((Asn1DecodeBuffer)buffer).ByteCount;
 				distributionPoint = new DistributionPointName();
 				distributionPoint.Decode(buffer,false, lenHolder.mValue);
-		        // -9999 is the length the runtime reports for indefinite-length content, where
-		        // there is no fixed count to check against.
+		        // Indefinite-length content has no fixed count to check against.
 		        if (((Asn1DecodeBuffer)buffer).ByteCount - Asn1Init1 != 
-                    lenHolder.mValue && lenHolder.mValue != -9999)
+                    lenHolder.mValue && lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 		        {
                     throw new Asn1InvalidLengthException();
                 }
 	        }
 
-			// The 0 here is the primitive/constructed form, so only the primitive form of [1]
-			// matches.
+			// Only the primitive form of [1] matches.
 			if (context.MatchElemTag(
-				Asn1Tag.CONTEXT_SPECIFIC, 0, 1, lenHolder, true))
+				Asn1Tag.CONTEXT_SPECIFIC, Asn1Tag.PRIMITIVE, 1, lenHolder, true))
 			{
 		        int Asn1Init1 = ((Asn1DecodeBuffer)buffer).ByteCount;
 				onlyContainsUserCerts = new Asn1Boolean();
 				onlyContainsUserCerts.Decode(buffer,false, lenHolder.mValue);
 		        if (((Asn1DecodeBuffer)buffer).ByteCount - Asn1Init1 != 
-                    lenHolder.mValue && lenHolder.mValue != -9999)
+                    lenHolder.mValue && lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 		        {
                     throw new Asn1InvalidLengthException();
                 }
 	        }
 
 			if (context.MatchElemTag(
-				Asn1Tag.CONTEXT_SPECIFIC, 0, 2, lenHolder, true))
+				Asn1Tag.CONTEXT_SPECIFIC, Asn1Tag.PRIMITIVE, 2, lenHolder, true))
 			{
 		        int Asn1Init1 = ((Asn1DecodeBuffer)buffer).ByteCount;
 				onlyContainsCACerts = new Asn1Boolean();
 				onlyContainsCACerts.Decode(buffer,false, lenHolder.mValue);
 		        if (((Asn1DecodeBuffer)buffer).ByteCount - Asn1Init1 != 
-                    lenHolder.mValue && lenHolder.mValue != -9999)
+                    lenHolder.mValue && lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 		        {
                     throw new Asn1InvalidLengthException();
                 }
@@ -230,39 +228,39 @@ public class IssuingDistributionPoint : Asn1Type {
 
 			// ReasonFlags is a BIT STRING under implicit tag [3], so its own tag is not read.
 			if (context.MatchElemTag(
-				Asn1Tag.CONTEXT_SPECIFIC, 0, 3, lenHolder, true))
+				Asn1Tag.CONTEXT_SPECIFIC, Asn1Tag.PRIMITIVE, 3, lenHolder, true))
 			{
 		        int Asn1Init1 = ((Asn1DecodeBuffer)buffer).ByteCount;
 				onlySomeReasons = new ReasonFlags();
 				onlySomeReasons.Decode(buffer,false, lenHolder.mValue);
 		        if (((Asn1DecodeBuffer)buffer).ByteCount - Asn1Init1 != 
-                    lenHolder.mValue && lenHolder.mValue != -9999)
+                    lenHolder.mValue && lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 		        {
                     throw new Asn1InvalidLengthException();
                 }
 	        }
 
 			if (context.MatchElemTag(
-				Asn1Tag.CONTEXT_SPECIFIC, 0, 4, lenHolder, true))
+				Asn1Tag.CONTEXT_SPECIFIC, Asn1Tag.PRIMITIVE, 4, lenHolder, true))
 			{
 		        int Asn1Init1 = ((Asn1DecodeBuffer)buffer).ByteCount;
 				indirectCRL = new Asn1Boolean();
 				indirectCRL.Decode(buffer,false, lenHolder.mValue);
 		        if (((Asn1DecodeBuffer)buffer).ByteCount - Asn1Init1 != 
-                    lenHolder.mValue && lenHolder.mValue != -9999)
+                    lenHolder.mValue && lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 		        {
                     throw new Asn1InvalidLengthException();
                 }
 	        }
 
 			if (context.MatchElemTag(
-				Asn1Tag.CONTEXT_SPECIFIC, 0, 5, lenHolder, true))
+				Asn1Tag.CONTEXT_SPECIFIC, Asn1Tag.PRIMITIVE, 5, lenHolder, true))
 			{
 		        int Asn1Init1 = ((Asn1DecodeBuffer)buffer).ByteCount;
 				onlyContainsAttributeCerts = new Asn1Boolean();
 				onlyContainsAttributeCerts.Decode(buffer,false, lenHolder.mValue);
 		        if (((Asn1DecodeBuffer)buffer).ByteCount - Asn1Init1 != 
-                    lenHolder.mValue && lenHolder.mValue != -9999)
+                    lenHolder.mValue && lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 		        {
                     throw new Asn1InvalidLengthException();
                 }

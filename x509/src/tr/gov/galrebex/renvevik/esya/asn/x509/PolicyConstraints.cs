@@ -93,7 +93,7 @@ public class PolicyConstraints : Asn1Type  {
         IntHolder elemLen = new IntHolder();
         // Context tag [0] with implicit tagging, so the content is read with the integer's own tag
         // left out.
-        if (lcxt.MatchElemTag((short)0x80, (short)0, 0, elemLen, true))
+        if (lcxt.MatchElemTag(Asn1Tag.CTXT, Asn1Tag.PRIM, 0, elemLen, true))
         {
             requireExplicitPolicy = new Asn1Integer();
             requireExplicitPolicy.Decode(buffer, false, elemLen.mValue);
@@ -106,7 +106,7 @@ public class PolicyConstraints : Asn1Type  {
         }
         // Tag [1] is matched only after [0], so the two fields must arrive in that order; either
         // may be missing.
-        if (lcxt.MatchElemTag((short)0x80, (short)0, 1, elemLen, true))
+        if (lcxt.MatchElemTag(Asn1Tag.CTXT, Asn1Tag.PRIM, 1, elemLen, true))
         {
             inhibitPolicyMapping = new Asn1Integer();
             inhibitPolicyMapping.Decode(buffer, false, elemLen.mValue);
@@ -133,7 +133,7 @@ public class PolicyConstraints : Asn1Type  {
             encodedLength = inhibitPolicyMapping.Encode(buffer, false);
             // Adds the [1] tag and length header around the bare integer content and counts its
             // bytes in the total.
-            encodedLength += buffer.EncodeTagAndLength((short)0x80, (short)0, 1, encodedLength);
+            encodedLength += buffer.EncodeTagAndLength(Asn1Tag.CTXT, Asn1Tag.PRIM, 1, encodedLength);
             totalLength += encodedLength;
         }
 
@@ -144,7 +144,7 @@ public class PolicyConstraints : Asn1Type  {
                 throw new Asn1ConsVioException("PolicyConstraints.requireExplicitPolicy", requireExplicitPolicy.mValue);
             }
             encodedLength = requireExplicitPolicy.Encode(buffer, false);
-            encodedLength += buffer.EncodeTagAndLength((short)0x80, (short)0, 0, encodedLength);
+            encodedLength += buffer.EncodeTagAndLength(Asn1Tag.CTXT, Asn1Tag.PRIM, 0, encodedLength);
             totalLength += encodedLength;
         }
 

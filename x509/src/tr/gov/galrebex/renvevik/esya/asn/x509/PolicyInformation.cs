@@ -96,7 +96,7 @@ public class PolicyInformation : Asn1Type  {
         IntHolder elemLen = new IntHolder();
         // Universal tag 6 (OBJECT IDENTIFIER) must come first; if it is missing the whole value is
         // rejected.
-        if (lcxt.MatchElemTag((short)0x0, (short)0, 6, elemLen, false))
+        if (lcxt.MatchElemTag(Asn1Tag.UNIV, Asn1Tag.PRIM, 6, elemLen, false))
         {
             policyIdentifier = new Asn1ObjectIdentifier();
             policyIdentifier.Decode(buffer, true, elemLen.mValue);
@@ -107,7 +107,7 @@ public class PolicyInformation : Asn1Type  {
         }
         // Universal constructed tag 16 (SEQUENCE), read only when present because the qualifiers
         // are optional.
-        if (lcxt.MatchElemTag((short)0x0, (short)32, 16, elemLen, false))
+        if (lcxt.MatchElemTag(Asn1Tag.UNIV, Asn1Tag.CONS, 16, elemLen, false))
         {
             policyQualifiers = new PolicyInformation_policyQualifiers();
             policyQualifiers.Decode(buffer, true, elemLen.mValue);

@@ -84,7 +84,7 @@ public class PolicyMappings_element : Asn1Type  {
 
         IntHolder elemLen = new IntHolder();
         // The issuer identifier has to come first; it is matched by its universal tag 6 alone.
-        if (lcxt.MatchElemTag((short)0x0, (short)0, 6, elemLen, false))
+        if (lcxt.MatchElemTag(Asn1Tag.UNIV, Asn1Tag.PRIM, 6, elemLen, false))
         {
             issuerDomainPolicy = new Asn1ObjectIdentifier();
             issuerDomainPolicy.Decode(buffer, true, elemLen.mValue);
@@ -94,7 +94,7 @@ public class PolicyMappings_element : Asn1Type  {
             throw new Asn1MissingRequiredException(buffer);
         }
         // Same tag as the issuer, so only the order tells the two apart.
-        if (lcxt.MatchElemTag((short)0x0, (short)0, 6, elemLen, false))
+        if (lcxt.MatchElemTag(Asn1Tag.UNIV, Asn1Tag.PRIM, 6, elemLen, false))
         {
             subjectDomainPolicy = new Asn1ObjectIdentifier();
             subjectDomainPolicy.Decode(buffer, true, elemLen.mValue);

@@ -129,7 +129,7 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 			Asn1BerDecodeContext context = new Asn1BerDecodeContext(buffer, vlen);
 			IntHolder lenHolder = new IntHolder();
 
-			if( context.MatchElemTag((short)0, (short)0, 6, lenHolder, false) )
+			if( context.MatchElemTag(Asn1Tag.UNIV, Asn1Tag.PRIM, 6, lenHolder, false) )
 			{
 				policyQualifierId = new Asn1ObjectIdentifier  ();
 				policyQualifierId.Decode(buffer, true, lenHolder.mValue);

@@ -41,9 +41,9 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 			{
 				switch(choiceID)
 				{
-					case 1 :
+					case _NUMERIC_CODE :
 						return DropDown.getInstance().getValue(31);  //{"numeric-code";
-                    case 2:
+                    case _PRINTABLE_CODE:
                         return DropDown.getInstance().getValue(102); // "printable-code";
                     default: return DropDown.getInstance().getValue(3); //"unbound";
 				}
@@ -83,7 +83,7 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 
 			// Universal tag 18 is NumericString and 19 is PrintableString. Any other tag is an
 			// invalid choice.
-			if( choiceId_.Equals((short)0, (short)0, 18) )
+			if( choiceId_.Equals(Asn1Tag.UNIV, Asn1Tag.PRIM, 18) )
 			{
 				buffer.Reset();
 				Asn1NumericString BYNUMERIC_CODE = new Asn1NumericString();
@@ -102,7 +102,7 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 				
 				SetElement(_NUMERIC_CODE, BYNUMERIC_CODE);
 			}
-			else if( choiceId_.Equals((short)0, (short)0, 19) )
+			else if( choiceId_.Equals(Asn1Tag.UNIV, Asn1Tag.PRIM, 19) )
 			{
 				buffer.Reset();
 				Asn1PrintableString BYPRINTABLE_CODE = new Asn1PrintableString();

@@ -180,39 +180,39 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 
 			// The final true marks the field optional. If the tag does not match, the field stays
 			// null and decoding moves on to the next tag.
-			if( context.MatchElemTag((short)128, (short)32, 0, lenHolder, true) )
+			if( context.MatchElemTag(Asn1Tag.CTXT, Asn1Tag.CONS, 0, lenHolder, true) )
 			{
 				// Records the byte count so the bytes consumed can be compared with the explicit
-				// tag's length. -9999 is the value that skips this comparison.
+				// tag's length. An indefinite length skips this comparison.
 				int startByteCount = buffer.ByteCount;
 				pSelector = new Asn1OctetString  ();
 				pSelector.Decode(buffer, true, lenHolder.mValue); 
 				if (buffer.ByteCount - startByteCount != lenHolder.mValue
-						&& lenHolder.mValue != -9999)
+						&& lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 				{
 					throw new Asn1InvalidLengthException();
 				}
 			}
 
-			if( context.MatchElemTag((short)128, (short)32, 1, lenHolder, true) )
+			if( context.MatchElemTag(Asn1Tag.CTXT, Asn1Tag.CONS, 1, lenHolder, true) )
 			{
 				int startByteCount = buffer.ByteCount;
 				sSelector = new Asn1OctetString  ();
 				sSelector.Decode(buffer, true, lenHolder.mValue); 
 				if (buffer.ByteCount - startByteCount != lenHolder.mValue
-						&& lenHolder.mValue != -9999)
+						&& lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 				{
 					throw new Asn1InvalidLengthException();
 				}
 			}
 
-			if( context.MatchElemTag((short)128, (short)32, 2, lenHolder, true) )
+			if( context.MatchElemTag(Asn1Tag.CTXT, Asn1Tag.CONS, 2, lenHolder, true) )
 			{
 				int startByteCount = buffer.ByteCount;
 				tSelector = new Asn1OctetString  ();
 				tSelector.Decode(buffer, true, lenHolder.mValue); 
 				if (buffer.ByteCount - startByteCount != lenHolder.mValue
-						&& lenHolder.mValue != -9999)
+						&& lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 				{
 					throw new Asn1InvalidLengthException();
 				}
@@ -220,7 +220,7 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 
 			// nAddresses decodes its own [3] wrapper from the supplied length. Unlike the
 			// selectors, there is no consumed-length check here.
-			if( context.MatchElemTag((short)128, (short)32, 3, lenHolder, false) )
+			if( context.MatchElemTag(Asn1Tag.CTXT, Asn1Tag.CONS, 3, lenHolder, false) )
 			{
 				nAddresses = new PresentationAddress_nAddresses  ();
 				nAddresses.Decode(buffer, true, lenHolder.mValue);
@@ -252,21 +252,21 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 				// Wraps the inner octet string in an explicit [2] tag. The wrapper length is the
 				// inner encoding's size, for example 5 bytes of octet string giving a 2-byte
 				// header and 7 bytes in total.
-				encodedBytes += buffer.EncodeTagAndLength((short)128, (short)32, 2, encodedBytes);
+				encodedBytes += buffer.EncodeTagAndLength(Asn1Tag.CTXT, Asn1Tag.CONS, 2, encodedBytes);
 				totalBytes += encodedBytes;
 			}
 
 			if( sSelector != null )
 			{
 				encodedBytes = sSelector.Encode(buffer, true);
-				encodedBytes += buffer.EncodeTagAndLength((short)128, (short)32, 1, encodedBytes);
+				encodedBytes += buffer.EncodeTagAndLength(Asn1Tag.CTXT, Asn1Tag.CONS, 1, encodedBytes);
 				totalBytes += encodedBytes;
 			}
 
 			if( pSelector != null )
 			{
 				encodedBytes = pSelector.Encode(buffer, true);
-				encodedBytes += buffer.EncodeTagAndLength((short)128, (short)32, 0, encodedBytes);
+				encodedBytes += buffer.EncodeTagAndLength(Asn1Tag.CTXT, Asn1Tag.CONS, 0, encodedBytes);
 				totalBytes += encodedBytes;
 			}
 

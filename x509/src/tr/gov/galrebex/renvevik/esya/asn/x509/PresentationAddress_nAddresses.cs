@@ -18,7 +18,7 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 		
 	
 		public static readonly Asn1Tag _TAG = 
-			new Asn1Tag((short)128, (short)32, 3);
+			new Asn1Tag(Asn1Tag.CTXT, Asn1Tag.CONS, 3);
 		
 
 		

@@ -124,7 +124,7 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 			Asn1BerDecodeContext context = new Asn1BerDecodeContext(buffer, vlen);
 			IntHolder lenHolder = new IntHolder();
 
-			if( context.MatchElemTag((short)128, (short)32, 0, lenHolder, true) )
+			if( context.MatchElemTag(Asn1Tag.CTXT, Asn1Tag.CONS, 0, lenHolder, true) )
 			{
 				name_type = new Asn1Integer  ();
 				name_type.Decode(buffer, true, lenHolder.mValue);
@@ -143,15 +143,15 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 				throw new Asn1MissingRequiredException(buffer);
 			}
 
-			if( context.MatchElemTag((short)128, (short)32, 1, lenHolder, true) )
+			if( context.MatchElemTag(Asn1Tag.CTXT, Asn1Tag.CONS, 1, lenHolder, true) )
 			{
 				// The bytes consumed by name_string must equal the [1] tag's length unless the
-				// length is -9999. A mismatch throws.
+				// length is indefinite. A mismatch throws.
 				int startByteCount = buffer.ByteCount;
 				name_string = new _SeqOfKerberosString  ();
 				name_string.Decode(buffer, true, lenHolder.mValue); 
 				if (buffer.ByteCount - startByteCount != lenHolder.mValue
-						&& lenHolder.mValue != -9999)
+						&& lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 				{
 					throw new Asn1InvalidLengthException();
 				}
@@ -173,7 +173,7 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 			// name_string is encoded before name_type because encoding runs backwards, which
 			// leaves [0] first in the output. Both fields must be non-null.
 			int encodedBytes = name_string.Encode(buffer, true);
-			encodedBytes += buffer.EncodeTagAndLength((short)128, (short)32, 1, encodedBytes);
+			encodedBytes += buffer.EncodeTagAndLength(Asn1Tag.CTXT, Asn1Tag.CONS, 1, encodedBytes);
 			totalBytes += encodedBytes;
 
             // The same Int32 range rule as in decoding. It is checked after name_string is already
@@ -187,7 +187,7 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
             }
 			
 			encodedBytes = name_type.Encode(buffer,true);
-			encodedBytes += buffer.EncodeTagAndLength((short)128, (short)32, 0, encodedBytes);
+			encodedBytes += buffer.EncodeTagAndLength(Asn1Tag.CTXT, Asn1Tag.CONS, 0, encodedBytes);
 			totalBytes += encodedBytes;
 
 			if( explicitTagging )

@@ -110,9 +110,9 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 				roleAuthority = new GeneralNames();
 				roleAuthority.Decode(_b, false, _lenHolder.mValue);
 				
-				// The bytes consumed must equal the tagged length; -9999 is the runtime's marker
-				// for indefinite length, where no check can be made.
-				if (((_b.ByteCount - _totLen) != _lenHolder.mValue) && (_lenHolder.mValue != -9999))
+				// The bytes consumed must equal the tagged length, except for an indefinite
+				// length, where no check can be made.
+				if (((_b.ByteCount - _totLen) != _lenHolder.mValue) && (_lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH))
 					throw new Asn1InvalidLengthException();
 			}
 			
@@ -122,7 +122,7 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 				roleName = new GeneralName();
 				roleName.Decode(_b, false, _lenHolder.mValue);
 				
-				if ((_b.ByteCount - _totLen) != _lenHolder.mValue && _lenHolder.mValue != -9999)
+				if ((_b.ByteCount - _totLen) != _lenHolder.mValue && _lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 					throw new Asn1InvalidLengthException();
 			}
 			else
