@@ -40,15 +40,15 @@ public class GeneralNames : Asn1Type {
 		if (!(obj is GeneralNames)) {
 			return false;
 		}
-		GeneralName[] thisObj = ((GeneralNames)obj).elements;
-		if (elements == null || thisObj == null) {
-			return elements == thisObj;
+		GeneralName[] rhsArr = ((GeneralNames)obj).elements;
+		if (elements == null || rhsArr == null) {
+			return elements == rhsArr;
 		}
-		if (elements.Length != thisObj.Length) {
+		if (elements.Length != rhsArr.Length) {
 			return false;
 		}
 		for (int i = 0; i < elements.Length; i++) {
-			if (!Object.Equals(elements[i], thisObj[i])) {
+			if (!Object.Equals(elements[i], rhsArr[i])) {
 				return false;
 			}
 		}

@@ -70,32 +70,32 @@ public class GeneralSubtree : Asn1Type {
 		if (!(obj is GeneralSubtree)) {
 			return false;
 		}
-		GeneralSubtree thisObj = (GeneralSubtree)obj;
+		GeneralSubtree rhs = (GeneralSubtree)obj;
 
 		if (this.base_ == null) {
-			if (thisObj.base_ != null) {
+			if (rhs.base_ != null) {
 				return false;
 			}
 		}
-		else if (!this.base_.Equals(thisObj.base_)) {
+		else if (!this.base_.Equals(rhs.base_)) {
 			return false;
 		}
 
 		if (this.minimum == null) {
-			if (thisObj.minimum != null) {
+			if (rhs.minimum != null) {
 				return false;
 			}
 		}
-		else if (!this.minimum.Equals(thisObj.minimum)) {
+		else if (!this.minimum.Equals(rhs.minimum)) {
 			return false;
 		}
 
 		if (this.maximum == null) {
-			if (thisObj.maximum != null) {
+			if (rhs.maximum != null) {
 				return false;
 			}
 		}
-		else if (!this.maximum.Equals(thisObj.maximum)) {
+		else if (!this.maximum.Equals(rhs.maximum)) {
 			return false;
 		}
 

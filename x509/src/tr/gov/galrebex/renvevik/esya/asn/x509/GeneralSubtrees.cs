@@ -46,33 +46,33 @@ public class GeneralSubtrees : Asn1Type {
 		if (!(obj is GeneralSubtrees)) {
 			return false;
 		}
-		GeneralSubtree[] thisObj = ((GeneralSubtrees)obj).elements;
+		GeneralSubtree[] rhsArr = ((GeneralSubtrees)obj).elements;
 
-		if (this.elements == null && thisObj != null)  {
+		if (this.elements == null && rhsArr != null)  {
 		    return false;
 		}
-		if (this.elements != null && thisObj == null)  {
+		if (this.elements != null && rhsArr == null)  {
 		    return false;
 		}
-		if (this.elements == null && thisObj == null)  {
+		if (this.elements == null && rhsArr == null)  {
 		    return true;
 		}
 
-		if (this.elements.Length != thisObj.Length) {
+		if (this.elements.Length != rhsArr.Length) {
 			return false;
 		}
 		for (int i = 0; i < this.elements.Length; i++) {
 
-			if (this.elements[i] == null && thisObj[i] != null) {
+			if (this.elements[i] == null && rhsArr[i] != null) {
 				return false;
 			}
-			if (thisObj[i] == null && this.elements[i] != null) {
+			if (rhsArr[i] == null && this.elements[i] != null) {
 				return false;
 			}
 			// Reached only when both entries are non-null, since the checks above return on a
 			// one-sided null.
-			if (thisObj[i] != null || this.elements[i] != null) {
-				if (!this.elements[i].Equals (thisObj[i])) {
+			if (rhsArr[i] != null || this.elements[i] != null) {
+				if (!this.elements[i].Equals (rhsArr[i])) {
 					return false;
 				}
 			}

@@ -81,59 +81,59 @@ public class IssuingDistributionPoint : Asn1Type {
 		if (!(obj is IssuingDistributionPoint)) {
 			return false;
 		}
-		IssuingDistributionPoint thisObj = (IssuingDistributionPoint)obj;
+		IssuingDistributionPoint rhs = (IssuingDistributionPoint)obj;
 
 		if (this.distributionPoint == null) {
-			if (thisObj.distributionPoint != null) {
+			if (rhs.distributionPoint != null) {
 				return false;
 			}
 		}
-		else if (!this.distributionPoint.Equals(thisObj.distributionPoint)) {
+		else if (!this.distributionPoint.Equals(rhs.distributionPoint)) {
 			return false;
 		}
 
 		if (this.onlyContainsUserCerts == null) {
-			if (thisObj.onlyContainsUserCerts != null) {
+			if (rhs.onlyContainsUserCerts != null) {
 				return false;
 			}
 		}
-		else if (!this.onlyContainsUserCerts.Equals(thisObj.onlyContainsUserCerts)) {
+		else if (!this.onlyContainsUserCerts.Equals(rhs.onlyContainsUserCerts)) {
 			return false;
 		}
 
 		if (this.onlyContainsCACerts == null) {
-			if (thisObj.onlyContainsCACerts != null) {
+			if (rhs.onlyContainsCACerts != null) {
 				return false;
 			}
 		}
-		else if (!this.onlyContainsCACerts.Equals(thisObj.onlyContainsCACerts)) {
+		else if (!this.onlyContainsCACerts.Equals(rhs.onlyContainsCACerts)) {
 			return false;
 		}
 
 		if (this.onlySomeReasons == null) {
-			if (thisObj.onlySomeReasons != null) {
+			if (rhs.onlySomeReasons != null) {
 				return false;
 			}
 		}
-		else if (!this.onlySomeReasons.Equals(thisObj.onlySomeReasons)) {
+		else if (!this.onlySomeReasons.Equals(rhs.onlySomeReasons)) {
 			return false;
 		}
 
 		if (this.indirectCRL == null) {
-			if (thisObj.indirectCRL != null) {
+			if (rhs.indirectCRL != null) {
 				return false;
 			}
 		}
-		else if (!this.indirectCRL.Equals(thisObj.indirectCRL)) {
+		else if (!this.indirectCRL.Equals(rhs.indirectCRL)) {
 			return false;
 		}
 
 		if (this.onlyContainsAttributeCerts == null) {
-			if (thisObj.onlyContainsAttributeCerts != null) {
+			if (rhs.onlyContainsAttributeCerts != null) {
 				return false;
 			}
 		}
-		else if (!this.onlyContainsAttributeCerts.Equals(thisObj.onlyContainsAttributeCerts)) {
+		else if (!this.onlyContainsAttributeCerts.Equals(rhs.onlyContainsAttributeCerts)) {
 			return false;
 		}
 
@@ -188,11 +188,11 @@ public class IssuingDistributionPoint : Asn1Type {
 			{
 		        // The bytes consumed are measured so that content shorter or longer than the tag's
 		        // length is rejected.
-		        int Asn1Init1 = ((Asn1DecodeBuffer)buffer).ByteCount;
+		        int startByteCount = ((Asn1DecodeBuffer)buffer).ByteCount;
 				distributionPoint = new DistributionPointName();
 				distributionPoint.Decode(buffer,false, lenHolder.mValue);
 		        // Indefinite-length content has no fixed count to check against.
-		        if (((Asn1DecodeBuffer)buffer).ByteCount - Asn1Init1 != 
+		        if (((Asn1DecodeBuffer)buffer).ByteCount - startByteCount != 
                     lenHolder.mValue && lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 		        {
                     throw new Asn1InvalidLengthException();
@@ -203,10 +203,10 @@ public class IssuingDistributionPoint : Asn1Type {
 			if (context.MatchElemTag(
 				Asn1Tag.CONTEXT_SPECIFIC, Asn1Tag.PRIMITIVE, 1, lenHolder, true))
 			{
-		        int Asn1Init1 = ((Asn1DecodeBuffer)buffer).ByteCount;
+		        int startByteCount = ((Asn1DecodeBuffer)buffer).ByteCount;
 				onlyContainsUserCerts = new Asn1Boolean();
 				onlyContainsUserCerts.Decode(buffer,false, lenHolder.mValue);
-		        if (((Asn1DecodeBuffer)buffer).ByteCount - Asn1Init1 != 
+		        if (((Asn1DecodeBuffer)buffer).ByteCount - startByteCount != 
                     lenHolder.mValue && lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 		        {
                     throw new Asn1InvalidLengthException();
@@ -216,10 +216,10 @@ public class IssuingDistributionPoint : Asn1Type {
 			if (context.MatchElemTag(
 				Asn1Tag.CONTEXT_SPECIFIC, Asn1Tag.PRIMITIVE, 2, lenHolder, true))
 			{
-		        int Asn1Init1 = ((Asn1DecodeBuffer)buffer).ByteCount;
+		        int startByteCount = ((Asn1DecodeBuffer)buffer).ByteCount;
 				onlyContainsCACerts = new Asn1Boolean();
 				onlyContainsCACerts.Decode(buffer,false, lenHolder.mValue);
-		        if (((Asn1DecodeBuffer)buffer).ByteCount - Asn1Init1 != 
+		        if (((Asn1DecodeBuffer)buffer).ByteCount - startByteCount != 
                     lenHolder.mValue && lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 		        {
                     throw new Asn1InvalidLengthException();
@@ -230,10 +230,10 @@ public class IssuingDistributionPoint : Asn1Type {
 			if (context.MatchElemTag(
 				Asn1Tag.CONTEXT_SPECIFIC, Asn1Tag.PRIMITIVE, 3, lenHolder, true))
 			{
-		        int Asn1Init1 = ((Asn1DecodeBuffer)buffer).ByteCount;
+		        int startByteCount = ((Asn1DecodeBuffer)buffer).ByteCount;
 				onlySomeReasons = new ReasonFlags();
 				onlySomeReasons.Decode(buffer,false, lenHolder.mValue);
-		        if (((Asn1DecodeBuffer)buffer).ByteCount - Asn1Init1 != 
+		        if (((Asn1DecodeBuffer)buffer).ByteCount - startByteCount != 
                     lenHolder.mValue && lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 		        {
                     throw new Asn1InvalidLengthException();
@@ -243,10 +243,10 @@ public class IssuingDistributionPoint : Asn1Type {
 			if (context.MatchElemTag(
 				Asn1Tag.CONTEXT_SPECIFIC, Asn1Tag.PRIMITIVE, 4, lenHolder, true))
 			{
-		        int Asn1Init1 = ((Asn1DecodeBuffer)buffer).ByteCount;
+		        int startByteCount = ((Asn1DecodeBuffer)buffer).ByteCount;
 				indirectCRL = new Asn1Boolean();
 				indirectCRL.Decode(buffer,false, lenHolder.mValue);
-		        if (((Asn1DecodeBuffer)buffer).ByteCount - Asn1Init1 != 
+		        if (((Asn1DecodeBuffer)buffer).ByteCount - startByteCount != 
                     lenHolder.mValue && lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 		        {
                     throw new Asn1InvalidLengthException();
@@ -256,10 +256,10 @@ public class IssuingDistributionPoint : Asn1Type {
 			if (context.MatchElemTag(
 				Asn1Tag.CONTEXT_SPECIFIC, Asn1Tag.PRIMITIVE, 5, lenHolder, true))
 			{
-		        int Asn1Init1 = ((Asn1DecodeBuffer)buffer).ByteCount;
+		        int startByteCount = ((Asn1DecodeBuffer)buffer).ByteCount;
 				onlyContainsAttributeCerts = new Asn1Boolean();
 				onlyContainsAttributeCerts.Decode(buffer,false, lenHolder.mValue);
-		        if (((Asn1DecodeBuffer)buffer).ByteCount - Asn1Init1 != 
+		        if (((Asn1DecodeBuffer)buffer).ByteCount - startByteCount != 
                     lenHolder.mValue && lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 		        {
                     throw new Asn1InvalidLengthException();

@@ -74,54 +74,54 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 			bool explicitTagging,
 			int implicitLength)
 		{
-            Asn1Tag choiceId_ = new Asn1Tag ();
+            Asn1Tag tag = new Asn1Tag ();
 
 			// The tag is read only to pick the alternative. Reset rewinds to the mark so the
 			// chosen string decodes its own tag again.
 			buffer.Mark();
-			int vlen = buffer.DecodeTagAndLength(choiceId_);
+			int vlen = buffer.DecodeTagAndLength(tag);
 
 			// Universal tag 18 is NumericString and 19 is PrintableString. Any other tag is an
 			// invalid choice.
-			if( choiceId_.Equals(Asn1Tag.UNIV, Asn1Tag.PRIM, 18) )
+			if( tag.Equals(Asn1Tag.UNIV, Asn1Tag.PRIM, 18) )
 			{
 				buffer.Reset();
-				Asn1NumericString BYNUMERIC_CODE = new Asn1NumericString();
-				BYNUMERIC_CODE.Decode(buffer,true, vlen);
+				Asn1NumericString numericCode = new Asn1NumericString();
+				numericCode.Decode(buffer,true, vlen);
 
                 // The length is checked after decoding, so a 17-character code is fully read and
                 // then rejected. An empty code is rejected as well.
-                if (BYNUMERIC_CODE.Length < 1 || BYNUMERIC_CODE.Length > 16)
+                if (numericCode.Length < 1 || numericCode.Length > 16)
                 {
                     throw new Asn1ConsVioException (
                             DropDown.getInstance().getValue(32), //        "postal-code.numeric_code.numeric-code",
-                            BYNUMERIC_CODE.Length
+                            numericCode.Length
                         );
                 }
 
 				
-				SetElement(_NUMERIC_CODE, BYNUMERIC_CODE);
+				SetElement(_NUMERIC_CODE, numericCode);
 			}
-			else if( choiceId_.Equals(Asn1Tag.UNIV, Asn1Tag.PRIM, 19) )
+			else if( tag.Equals(Asn1Tag.UNIV, Asn1Tag.PRIM, 19) )
 			{
 				buffer.Reset();
-				Asn1PrintableString BYPRINTABLE_CODE = new Asn1PrintableString();
-				BYPRINTABLE_CODE.Decode(buffer,true, vlen);
+				Asn1PrintableString printableCode = new Asn1PrintableString();
+				printableCode.Decode(buffer,true, vlen);
 
-                if (BYPRINTABLE_CODE.Length < 1 || BYPRINTABLE_CODE.Length > 16)
+                if (printableCode.Length < 1 || printableCode.Length > 16)
                 {
                     throw new Asn1ConsVioException(
                             DropDown.getInstance().getValue(103), //        "postal-code.printable_code.printable-code",
-                            BYPRINTABLE_CODE.Length
+                            printableCode.Length
                         );
                 }
 
 				
-				SetElement(_PRINTABLE_CODE, BYPRINTABLE_CODE);
+				SetElement(_PRINTABLE_CODE, printableCode);
 			}
 			else
 			{
-				throw new Asn1InvalidChoiceOptionException(buffer, choiceId_);
+				throw new Asn1InvalidChoiceOptionException(buffer, tag);
 			}
 		}
 
@@ -137,35 +137,35 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 			switch (choiceID)
 			{
 				case _NUMERIC_CODE :
-                    Asn1NumericString BYNUMERIC_CODE = 
+                    Asn1NumericString numericCode = 
                         (Asn1NumericString )(GetElement ());
 
-                    if (BYNUMERIC_CODE.Length < 1 || BYNUMERIC_CODE.Length > 16)
+                    if (numericCode.Length < 1 || numericCode.Length > 16)
                     {
                         throw new Asn1ConsVioException(
                             DropDown.getInstance().getValue(32), //        "postal-code.numeric_code.numeric-code",
-                          BYNUMERIC_CODE.Length
+                          numericCode.Length
                         );
                     }
 
 				
-					int encodedBytes = BYNUMERIC_CODE.Encode(buffer,true);
+					int encodedBytes = numericCode.Encode(buffer,true);
 					totalBytes += encodedBytes;
 					break;
 				case _PRINTABLE_CODE :
-                    Asn1PrintableString BYPRINTABLE_CODE = 
+                    Asn1PrintableString printableCode = 
                         (Asn1PrintableString )(GetElement ());
 
-                    if (BYPRINTABLE_CODE.Length < 1 || BYPRINTABLE_CODE.Length > 16)
+                    if (printableCode.Length < 1 || printableCode.Length > 16)
                     {
                         throw new Asn1ConsVioException(
                            DropDown.getInstance().getValue(103), //        "postal-code.printable_code.printable-code",
-                          BYPRINTABLE_CODE.Length
+                          printableCode.Length
                         );
                     }
 
 				
-					encodedBytes = BYPRINTABLE_CODE.Encode(buffer,true);
+					encodedBytes = printableCode.Encode(buffer,true);
 					totalBytes += encodedBytes;
 					break;
 				// An unset choice (choiceID 0) cannot be encoded.

@@ -106,23 +106,23 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 			// implicit tagging, so the inner decode gets false.
 			if (_c.MatchElemTag(Asn1Tag.CTXT, Asn1Tag.CONS, 0, _lenHolder, true))
 			{
-				int _totLen = _b.ByteCount;
+				int _startByteCount = _b.ByteCount;
 				roleAuthority = new GeneralNames();
 				roleAuthority.Decode(_b, false, _lenHolder.mValue);
 				
 				// The bytes consumed must equal the tagged length, except for an indefinite
 				// length, where no check can be made.
-				if (((_b.ByteCount - _totLen) != _lenHolder.mValue) && (_lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH))
+				if (((_b.ByteCount - _startByteCount) != _lenHolder.mValue) && (_lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH))
 					throw new Asn1InvalidLengthException();
 			}
 			
 			if (_c.MatchElemTag(Asn1Tag.CTXT, Asn1Tag.CONS, 1, _lenHolder, true))
 			{
-				int _totLen = _b.ByteCount;
+				int _startByteCount = _b.ByteCount;
 				roleName = new GeneralName();
 				roleName.Decode(_b, false, _lenHolder.mValue);
 				
-				if ((_b.ByteCount - _totLen) != _lenHolder.mValue && _lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
+				if ((_b.ByteCount - _startByteCount) != _lenHolder.mValue && _lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 					throw new Asn1InvalidLengthException();
 			}
 			else
