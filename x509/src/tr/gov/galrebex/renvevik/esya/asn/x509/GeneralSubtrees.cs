@@ -108,12 +108,11 @@ public class GeneralSubtrees : Asn1Type {
 
 		Asn1BerDecodeContext context = new Asn1BerDecodeContext(buffer, len);
 		GeneralSubtree o;
-		int lenHolder = 0;
 		// Reads subtrees until the length given by the outer tag is used up; each element reads
 		// its own SEQUENCE tag, so the length passed in is ignored.
 		while (!context.Expired ()) {
 			o = new GeneralSubtree ();
-			o.Decode (buffer, true, lenHolder);
+			o.Decode (buffer, true, 0);
 			tmpList.Add (o);
 		}
 

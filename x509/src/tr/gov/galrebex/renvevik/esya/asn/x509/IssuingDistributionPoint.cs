@@ -188,11 +188,11 @@ public class IssuingDistributionPoint : Asn1Type {
 			{
 		        // The bytes consumed are measured so that content shorter or longer than the tag's
 		        // length is rejected.
-		        int startByteCount = ((Asn1DecodeBuffer)buffer).ByteCount;
+		        int startByteCount = buffer.ByteCount;
 				distributionPoint = new DistributionPointName();
 				distributionPoint.Decode(buffer,false, lenHolder.mValue);
 		        // Indefinite-length content has no fixed count to check against.
-		        if (((Asn1DecodeBuffer)buffer).ByteCount - startByteCount != 
+		        if (buffer.ByteCount - startByteCount != 
                     lenHolder.mValue && lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 		        {
                     throw new Asn1InvalidLengthException();
@@ -203,10 +203,10 @@ public class IssuingDistributionPoint : Asn1Type {
 			if (context.MatchElemTag(
 				Asn1Tag.CONTEXT_SPECIFIC, Asn1Tag.PRIMITIVE, 1, lenHolder, true))
 			{
-		        int startByteCount = ((Asn1DecodeBuffer)buffer).ByteCount;
+		        int startByteCount = buffer.ByteCount;
 				onlyContainsUserCerts = new Asn1Boolean();
 				onlyContainsUserCerts.Decode(buffer,false, lenHolder.mValue);
-		        if (((Asn1DecodeBuffer)buffer).ByteCount - startByteCount != 
+		        if (buffer.ByteCount - startByteCount != 
                     lenHolder.mValue && lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 		        {
                     throw new Asn1InvalidLengthException();
@@ -216,10 +216,10 @@ public class IssuingDistributionPoint : Asn1Type {
 			if (context.MatchElemTag(
 				Asn1Tag.CONTEXT_SPECIFIC, Asn1Tag.PRIMITIVE, 2, lenHolder, true))
 			{
-		        int startByteCount = ((Asn1DecodeBuffer)buffer).ByteCount;
+		        int startByteCount = buffer.ByteCount;
 				onlyContainsCACerts = new Asn1Boolean();
 				onlyContainsCACerts.Decode(buffer,false, lenHolder.mValue);
-		        if (((Asn1DecodeBuffer)buffer).ByteCount - startByteCount != 
+		        if (buffer.ByteCount - startByteCount != 
                     lenHolder.mValue && lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 		        {
                     throw new Asn1InvalidLengthException();
@@ -230,10 +230,10 @@ public class IssuingDistributionPoint : Asn1Type {
 			if (context.MatchElemTag(
 				Asn1Tag.CONTEXT_SPECIFIC, Asn1Tag.PRIMITIVE, 3, lenHolder, true))
 			{
-		        int startByteCount = ((Asn1DecodeBuffer)buffer).ByteCount;
+		        int startByteCount = buffer.ByteCount;
 				onlySomeReasons = new ReasonFlags();
 				onlySomeReasons.Decode(buffer,false, lenHolder.mValue);
-		        if (((Asn1DecodeBuffer)buffer).ByteCount - startByteCount != 
+		        if (buffer.ByteCount - startByteCount != 
                     lenHolder.mValue && lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 		        {
                     throw new Asn1InvalidLengthException();
@@ -243,10 +243,10 @@ public class IssuingDistributionPoint : Asn1Type {
 			if (context.MatchElemTag(
 				Asn1Tag.CONTEXT_SPECIFIC, Asn1Tag.PRIMITIVE, 4, lenHolder, true))
 			{
-		        int startByteCount = ((Asn1DecodeBuffer)buffer).ByteCount;
+		        int startByteCount = buffer.ByteCount;
 				indirectCRL = new Asn1Boolean();
 				indirectCRL.Decode(buffer,false, lenHolder.mValue);
-		        if (((Asn1DecodeBuffer)buffer).ByteCount - startByteCount != 
+		        if (buffer.ByteCount - startByteCount != 
                     lenHolder.mValue && lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 		        {
                     throw new Asn1InvalidLengthException();
@@ -256,10 +256,10 @@ public class IssuingDistributionPoint : Asn1Type {
 			if (context.MatchElemTag(
 				Asn1Tag.CONTEXT_SPECIFIC, Asn1Tag.PRIMITIVE, 5, lenHolder, true))
 			{
-		        int startByteCount = ((Asn1DecodeBuffer)buffer).ByteCount;
+		        int startByteCount = buffer.ByteCount;
 				onlyContainsAttributeCerts = new Asn1Boolean();
 				onlyContainsAttributeCerts.Decode(buffer,false, lenHolder.mValue);
-		        if (((Asn1DecodeBuffer)buffer).ByteCount - startByteCount != 
+		        if (buffer.ByteCount - startByteCount != 
                     lenHolder.mValue && lenHolder.mValue != Asn1DecodeBuffer.INDEFINITE_LENGTH)
 		        {
                     throw new Asn1InvalidLengthException();

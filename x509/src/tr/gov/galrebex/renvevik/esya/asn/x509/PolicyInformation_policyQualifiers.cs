@@ -108,14 +108,13 @@ public class PolicyInformation_policyQualifiers : Asn1Type  {
         Asn1BerDecodeContext lcxt = new Asn1BerDecodeContext(buffer, cumulativeLength);
         PolicyQualifierInfo _elem;
 
-        int _i = 0;
         // Reads items until this SEQUENCE's length is used up, so no count is needed beforehand.
         while (!lcxt.Expired())
         {
             _elem = new PolicyQualifierInfo();
-            // Every item gets the same _i as its length hint; with explicit tagging the item reads
+            // Every item gets 0 as its length hint; with explicit tagging the item reads
             // its own length.
-            _elem.Decode(buffer, true, _i);
+            _elem.Decode(buffer, true, 0);
             itemlist.Add(_elem);
         }
         elements = new PolicyQualifierInfo[itemlist.Count];

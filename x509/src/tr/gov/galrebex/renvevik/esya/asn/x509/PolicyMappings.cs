@@ -108,13 +108,12 @@ public class PolicyMappings : Asn1Type  {
         Asn1BerDecodeContext lcxt = new Asn1BerDecodeContext(buffer, cumulativeLength);
         PolicyMappings_element _elem;
 
-        int _i = 0;
         // Stops once the SEQUENCE length is used up; an item running past it is an error in the
         // runtime.
         while (!lcxt.Expired())
         {
             _elem = new PolicyMappings_element();
-            _elem.Decode(buffer, true, _i);
+            _elem.Decode(buffer, true, 0);
             itemlist.Add(_elem);
         }
         elements = new PolicyMappings_element[itemlist.Count];

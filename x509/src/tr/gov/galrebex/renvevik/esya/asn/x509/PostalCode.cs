@@ -32,7 +32,7 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 
         public PostalCode(byte choiceId_, Asn1Type element_)
         {
-            SetElement((int)choiceId_, element_);
+            SetElement(choiceId_, element_);
         }
 
 		public override String ElemName

@@ -64,10 +64,8 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 
 			PresentationAddress_nAddresses rhs =
 				(PresentationAddress_nAddresses ) obj;
-			Asn1OctetString[] lhsArr = 
-				(Asn1OctetString[] ) elements;
-			Asn1OctetString[] rhsArr = 
-			    (Asn1OctetString[] ) rhs.elements;
+			Asn1OctetString[] lhsArr = elements;
+			Asn1OctetString[] rhsArr = rhs.elements;
 
 			if (( lhsArr == null ) && ( rhsArr != null ))
 				return false;
@@ -137,13 +135,12 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 				new Asn1BerDecodeContext(buffer, vlen);
 			
 			Asn1OctetString element = null;
-			int lenVar = 0;
 			while( !context.Expired() )
 			{
 				element = new Asn1OctetString  ();
-				// lenVar stays 0 because each element decodes with its own explicit tag and
+				// The length is 0 because each element decodes with its own explicit tag and
 				// length.
-				element.Decode(buffer, true, lenVar);
+				element.Decode(buffer, true, 0);
 				ary.Add(element);
 			}
 

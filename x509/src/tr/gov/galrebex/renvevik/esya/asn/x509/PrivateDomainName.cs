@@ -91,7 +91,7 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
                 Asn1NumericString _val = new Asn1NumericString();
                 _val.Decode(_b, true, _vlen);
                 // check size constraints
-                if (_val.Length < (Byte)1 || _val.Length > (Byte)16)
+                if (_val.Length < 1 || _val.Length > 16)
                     throw new Asn1ConsVioException(((ASN1R_NEW)ASN1R.GetInstance("x509DefaultUpper")).ConstraintViolation() + ((ASN1R_NEW)ASN1R.GetInstance("x509MsgNumChar")).ConstraintViolation(), _val.Length);
                 SetElement(_NUMERIC, _val);
             }
@@ -105,7 +105,7 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
                     Asn1PrintableString _val = new Asn1PrintableString();
                     _val.Decode(_b, true, _vlen);
                     // check size constraints
-                    if (_val.Length < (Byte)1 || _val.Length > (Byte)16)
+                    if (_val.Length < 1 || _val.Length > 16)
                         throw new Asn1ConsVioException(((ASN1R_NEW)ASN1R.GetInstance("x509UpperBounds")).ConstraintViolation() + ((ASN1R_NEW)ASN1R.GetInstance("x509MsgNumChar")).ConstraintViolation(), _val.Length);
                     SetElement(_PRINTABLE, _val);
                 }
@@ -130,7 +130,7 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 
                     Asn1NumericString _val = (Asn1NumericString)GetElement();
                     // check size constraints
-                    if (_val.Length < (Byte)1 || _val.Length > (Byte)16)
+                    if (_val.Length < 1 || _val.Length > 16)
                         throw new Asn1ConsVioException(((ASN1R_NEW)ASN1R.GetInstance("x509DefaultUpper")).ConstraintViolation() + ((ASN1R_NEW)ASN1R.GetInstance("x509MsgNumChar")).ConstraintViolation(), _val.Length);
                     _encLen = _val.Encode(_b, true);
                     break;
@@ -139,7 +139,7 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 
                     Asn1PrintableString _val_ = (Asn1PrintableString)GetElement();
                     // check size constraints
-                    if (_val_.Length < (Byte)1 || _val_.Length > (Byte)16)
+                    if (_val_.Length < 1 || _val_.Length > 16)
                         throw new Asn1ConsVioException(((ASN1R_NEW)ASN1R.GetInstance("x509UpperBounds")).ConstraintViolation() + ((ASN1R_NEW)ASN1R.GetInstance("x509MsgNumChar")).ConstraintViolation(), _val_.Length);
 
                     _encLen = _val_.Encode(_b, true);

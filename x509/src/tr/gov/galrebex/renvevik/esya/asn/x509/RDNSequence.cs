@@ -75,7 +75,7 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
                 // Both entries are non-null by this point, since the two checks above returned on
                 // a one-sided null.
                 if ((_rv[_i] != null) || (elements[_i] != null))
-                    if (!elements[_i].Equals((Asn1Type)_rv[_i]))
+                    if (!elements[_i].Equals(_rv[_i]))
                         return false;
 
             }
@@ -118,7 +118,6 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 
             Asn1BerDecodeContext _c = new Asn1BerDecodeContext(_b, _vlen);
             RelativeDistinguishedName _val;
-            int _lenOfVal = 0;
 
             // Reads entries until the content length is used up; the zero length passed below is
             // ignored because each entry reads its own explicit tag.
@@ -126,7 +125,7 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
             {
 
                 _val = new RelativeDistinguishedName();
-                _val.Decode(_b, true, _lenOfVal);
+                _val.Decode(_b, true, 0);
                 arrayList.Add(_val);
 
             }

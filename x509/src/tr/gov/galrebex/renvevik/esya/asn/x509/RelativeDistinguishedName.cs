@@ -63,7 +63,7 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
                     return false;
 
                 if ((_rv[_i] != null) || (elements[_i] != null))
-                    if (!elements[_i].Equals((Asn1Type)_rv[_i]))
+                    if (!elements[_i].Equals(_rv[_i]))
                         return false;
 
             }
@@ -104,14 +104,13 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 
             Asn1BerDecodeContext _c = new Asn1BerDecodeContext(_b, _vlen);
             AttributeTypeAndValue _val;
-            int _lenOfVal = 0;
 
             // Entries decode with their own tags until the SET content is used up.
             while (!_c.Expired())
             {
 
                 _val = new AttributeTypeAndValue();
-                _val.Decode(_b, true, _lenOfVal);
+                _val.Decode(_b, true, 0);
                 arrayList.Add(_val);
 
             }
@@ -120,7 +119,7 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
             Asn1Util.ToArray(arrayList, elements);
 
             // check size constraints
-            if (elements.Length < (Int32)1)
+            if (elements.Length < 1)
                 throw new Asn1ConsVioException(((ASN1R_NEW)ASN1R.GetInstance("x509DefaultLower")).ConstraintViolation(), elements.Length);
 
         }
@@ -130,7 +129,7 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
             int _totLen = 0;           // total length of components encoded so far
 
             // A null elements array throws here rather than raising the constraint error.
-            if (elements.Length < (Int32)1)
+            if (elements.Length < 1)
                 throw new Asn1ConsVioException(((ASN1R_NEW)ASN1R.GetInstance("x509DefaultLower")).ConstraintViolation(), elements.Length);
 
             int _encLen;

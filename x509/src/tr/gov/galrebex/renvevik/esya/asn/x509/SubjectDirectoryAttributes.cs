@@ -74,7 +74,7 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
                     return false;
 
                 if ((_rv[_i] != null) || (elements[_i] != null))
-                    if (!elements[_i].Equals((Asn1Type)_rv[_i]))
+                    if (!elements[_i].Equals(_rv[_i]))
                         return false;
 
             }
@@ -114,13 +114,12 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
             Asn1BerDecodeContext _c = new Asn1BerDecodeContext(_b, _vlen);
             Attribute _val;
             // Zero is ignored because each Attribute is decoded with its own explicit tag.
-            int _lenOfVal = 0;
 
             while (!_c.Expired())
             {
 
                 _val = new Attribute();
-                _val.Decode(_b, true, _lenOfVal);
+                _val.Decode(_b, true, 0);
                 arrayList.Add(_val);
 
             }
@@ -129,7 +128,7 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
             Asn1Util.ToArray(arrayList, elements);
 
             // check size constraints
-            if (elements.Length < (Int32)1)
+            if (elements.Length < 1)
                 throw new Asn1ConsVioException(((ASN1R_NEW)ASN1R.GetInstance("x509DefaultLower")).ConstraintViolation(), elements.Length);
 
         }
@@ -140,7 +139,7 @@ namespace tr.gov.galrebex.renvevik.esya.asn.x509
 
             // A null elements array fails here with a null reference rather than this constraint
             // error.
-            if (elements.Length < (Int32)1)
+            if (elements.Length < 1)
                 throw new Asn1ConsVioException(((ASN1R_NEW)ASN1R.GetInstance("x509DefaultLower")).ConstraintViolation(), elements.Length);
 
             int _encLen;
