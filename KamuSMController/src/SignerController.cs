@@ -118,11 +118,11 @@ namespace KamuSMController
                     return true;
                 else
                 {
-                    if (System.Configuration.ConfigurationSettings.AppSettings["OpenDetailedLog"] != null && System.Configuration.ConfigurationSettings.AppSettings["OpenDetailedLog"].ToString() == "true")
+                    if (System.Configuration.ConfigurationSettings.AppSettings["OpenDetailedLog"] != null && System.Configuration.ConfigurationSettings.AppSettings["OpenDetailedLog"] == "true")
                     {
                         System.Diagnostics.StackTrace stackTrace = new System.Diagnostics.StackTrace();           // get call stack
                         System.Diagnostics.StackFrame[] stackFrames = stackTrace.GetFrames();  // get method calls (frames)
-                        LOGGER.Debug(stackFrames[1].ToString() + " AllowedRemoteIPs exists BUT Request is DENIED AllowedIPS=" + System.Configuration.ConfigurationSettings.AppSettings["AllowedRemoteIPs"].ToString() + " Request IS=" + GetClientIp(Request));
+                        LOGGER.Debug(stackFrames[1].ToString() + " AllowedRemoteIPs exists BUT Request is DENIED AllowedIPS=" + System.Configuration.ConfigurationSettings.AppSettings["AllowedRemoteIPs"] + " Request IS=" + GetClientIp(Request));
 
                     }
                     throw new ArgumentException("Sadece kullanıcı makinasından veya yetkili makinadan çağrılabilir");
@@ -136,7 +136,7 @@ namespace KamuSMController
 
                 else
                 {
-                    if (System.Configuration.ConfigurationSettings.AppSettings["OpenDetailedLog"] != null && System.Configuration.ConfigurationSettings.AppSettings["OpenDetailedLog"].ToString() == "true")
+                    if (System.Configuration.ConfigurationSettings.AppSettings["OpenDetailedLog"] != null && System.Configuration.ConfigurationSettings.AppSettings["OpenDetailedLog"] == "true")
                     {
                         System.Diagnostics.StackTrace stackTrace = new System.Diagnostics.StackTrace();           // get call stack
                         System.Diagnostics.StackFrame[] stackFrames = stackTrace.GetFrames();  // get method calls (frames)
@@ -281,15 +281,15 @@ namespace KamuSMController
             {
                 if (e.InnerException == null)
                 {
-                    LOGGER.Debug(e.Message.ToString());
+                    LOGGER.Debug(e.Message);
 
                     System.Diagnostics.Process.GetCurrentProcess().Refresh();
-                    throw new ArgumentException(e.Message.ToString());
+                    throw new ArgumentException(e.Message);
                 }
                 else
                 {
                     LOGGER.Debug(e.InnerException.ToString());
-                    throw new ArgumentException(e.InnerException.Message.ToString());
+                    throw new ArgumentException(e.InnerException.Message);
                 }
 
             }
@@ -424,15 +424,15 @@ namespace KamuSMController
             {
                 if (e.InnerException == null)
                 {
-                    LOGGER.Debug(e.Message.ToString());
+                    LOGGER.Debug(e.Message);
 
                     System.Diagnostics.Process.GetCurrentProcess().Refresh();
-                    throw new ArgumentException(e.Message.ToString());
+                    throw new ArgumentException(e.Message);
                 }
                 else
                 {
                     LOGGER.Debug(e.InnerException.ToString());
-                    throw new ArgumentException(e.InnerException.Message.ToString());
+                    throw new ArgumentException(e.InnerException.Message);
                 }
 
             }
@@ -564,15 +564,15 @@ namespace KamuSMController
                 {
                     if (e.InnerException == null)
                     {
-                        LOGGER.Debug(e.Message.ToString());
+                        LOGGER.Debug(e.Message);
 
                         System.Diagnostics.Process.GetCurrentProcess().Refresh();
-                        throw new ArgumentException(e.Message.ToString());
+                        throw new ArgumentException(e.Message);
                     }
                     else
                     {
                         LOGGER.Debug(e.InnerException.ToString());
-                        throw new ArgumentException(e.InnerException.Message.ToString());
+                        throw new ArgumentException(e.InnerException.Message);
                     }
 
                 }
@@ -590,11 +590,11 @@ namespace KamuSMController
                 {
                     if (e.InnerException == null)
                     {                     
-                        throw new ArgumentException(e.Message.ToString());
+                        throw new ArgumentException(e.Message);
                     }
                     else
                     {                 
-                        throw new ArgumentException(e.InnerException.Message.ToString());
+                        throw new ArgumentException(e.InnerException.Message);
                     }
 
                 }
@@ -849,13 +849,13 @@ namespace KamuSMController
                 {
                     if (e.InnerException == null)
                     {
-                        LOGGER.Debug(e.Message.ToString());
-                        throw new ArgumentException(e.Message.ToString());
+                        LOGGER.Debug(e.Message);
+                        throw new ArgumentException(e.Message);
                     }
                     else
                     {
                         LOGGER.Debug(e.InnerException.ToString());
-                        throw new ArgumentException(e.InnerException.Message.ToString());
+                        throw new ArgumentException(e.InnerException.Message);
                     }
                 }
 
@@ -996,13 +996,13 @@ namespace KamuSMController
                     {
                         if (e.InnerException == null)
                         {
-                            LOGGER.Debug(e.Message.ToString());
-                            throw new ArgumentException(e.Message.ToString());
+                            LOGGER.Debug(e.Message);
+                            throw new ArgumentException(e.Message);
                         }
                         else
                         {
                             LOGGER.Debug(e.InnerException.ToString());
-                            throw new ArgumentException(e.InnerException.Message.ToString());
+                            throw new ArgumentException(e.InnerException.Message);
                         }
 
                     }
@@ -1017,11 +1017,11 @@ namespace KamuSMController
                     {
                         if (e.InnerException == null)
                         {
-                            throw new ArgumentException(e.Message.ToString());
+                            throw new ArgumentException(e.Message);
                         }
                         else
                         {
-                            throw new ArgumentException(e.InnerException.Message.ToString());
+                            throw new ArgumentException(e.InnerException.Message);
                         }
                     }
 
@@ -1158,11 +1158,11 @@ namespace KamuSMController
             {
                 if (e.InnerException == null)
                 {
-                    throw new ArgumentException(e.Message.ToString());
+                    throw new ArgumentException(e.Message);
                 }
                 else
                 {
-                    throw new ArgumentException(e.InnerException.Message.ToString());
+                    throw new ArgumentException(e.InnerException.Message);
                 }
 
             }
