@@ -206,14 +206,14 @@ namespace KamuSMController
 
             if (checkBIZDocsTray())
             {
-                int schk = 0;
+                int waitCount = 0;
                 lock (externalCallLock)
                 {
                     while (waitforexternalcall)
                     {
                         System.Threading.Thread.Sleep(100);
-                        schk++;
-                        if (schk == 600)//1 minute
+                        waitCount++;
+                        if (waitCount == 600)//1 minute
                         {
                             waitforexternalcall = false;
                             throw new ArgumentException("BIZDOcs trayden cevap alınamadı");
@@ -231,12 +231,12 @@ namespace KamuSMController
                 externalcallmethod = "SignStamp";
                 externalargumentexception = null;
                 externalcallreturned = false;
-                schk = 0;
-                while (!externalcallreturned && schk < 121)//1 minute
+                waitCount = 0;
+                while (!externalcallreturned && waitCount < 121)//1 minute
                 {
                     System.Threading.Thread.Sleep(500);
-                    schk++;
-                    if (schk == 120)
+                    waitCount++;
+                    if (waitCount == 120)
                     {
                         waitforexternalcall = false;
                         throw new ArgumentException("SmartCard yöneticisinden cevap alınamadı!");
@@ -255,10 +255,10 @@ namespace KamuSMController
                 {
                     waitforexternalcall = false;
                     externalcallmethod = null;
-                    string tm = externalargumentexception;
+                    string trayError = externalargumentexception;
                     externalargumentexception = null;
                     externalcallreturned = false;
-                    throw new ArgumentException(tm);
+                    throw new ArgumentException(trayError);
                 }
             }
 
@@ -356,14 +356,14 @@ namespace KamuSMController
             if (checkBIZDocsTray())
             {
 
-                int schk = 0;
+                int waitCount = 0;
                 lock (externalCallLock)
                 {
                     while (waitforexternalcall)
                     {
                         System.Threading.Thread.Sleep(100);
-                        schk++;
-                        if (schk == 600)//1 minute
+                        waitCount++;
+                        if (waitCount == 600)//1 minute
                         {
                             waitforexternalcall = false;
                             throw new ArgumentException("BIZDOcs trayden cevap alınamadı");
@@ -382,12 +382,12 @@ namespace KamuSMController
                 externalcallmethod = "SignDocumentP4";
                 externalargumentexception = null;
                 externalcallreturned = false;
-                schk = 0;
-                while (!externalcallreturned && schk < 121)//1 minute
+                waitCount = 0;
+                while (!externalcallreturned && waitCount < 121)//1 minute
                 {
                     System.Threading.Thread.Sleep(500);
-                    schk++;
-                    if (schk == 120)
+                    waitCount++;
+                    if (waitCount == 120)
                     {
                         waitforexternalcall = false;
                         throw new ArgumentException("SmartCard yöneticisinden cevap alınamadı!");
@@ -406,10 +406,10 @@ namespace KamuSMController
                 {
                     waitforexternalcall = false;
                     externalcallmethod = null;
-                    string tm = externalargumentexception;
+                    string trayError = externalargumentexception;
                     externalargumentexception = null;
                     externalcallreturned = false;
-                    throw new ArgumentException(tm);
+                    throw new ArgumentException(trayError);
                 }
 
 
@@ -497,14 +497,14 @@ namespace KamuSMController
             {
 
 
-                int schk = 0;
+                int waitCount = 0;
                 lock (externalCallLock)
                 {
                     while (waitforexternalcall)
                     {
                         System.Threading.Thread.Sleep(100);
-                        schk++;
-                        if (schk == 600)//1 minute
+                        waitCount++;
+                        if (waitCount == 600)//1 minute
                         {
                             waitforexternalcall = false;
                             throw new ArgumentException("BIZDOcs trayden cevap alınamadı");
@@ -522,12 +522,12 @@ namespace KamuSMController
                 externalcallmethod = "SignDocument";
                 externalargumentexception = null;
                 externalcallreturned = false;
-                schk = 0;
-                while (!externalcallreturned && schk < 121)//1 minute
+                waitCount = 0;
+                while (!externalcallreturned && waitCount < 121)//1 minute
                 {
                     System.Threading.Thread.Sleep(500);
-                    schk++;
-                    if (schk == 120)
+                    waitCount++;
+                    if (waitCount == 120)
                     {
                         waitforexternalcall = false;
                         throw new ArgumentException("SmartCard yöneticisinden cevap alınamadı!");
@@ -546,10 +546,10 @@ namespace KamuSMController
                 {
                     waitforexternalcall = false;
                     externalcallmethod = null;
-                    string tm = externalargumentexception;
+                    string trayError = externalargumentexception;
                     externalargumentexception = null;
                     externalcallreturned = false;
-                    throw new ArgumentException(tm);
+                    throw new ArgumentException(trayError);
                 }
             }
 
@@ -656,14 +656,14 @@ namespace KamuSMController
             {
                 if (checkBIZDocsTray())
                 {
-                    int schk = 0;
+                    int waitCount = 0;
                     lock (externalCallLock)
                     {
                         while (waitforexternalcall)
                         {
                             System.Threading.Thread.Sleep(100);
-                            schk++;
-                            if (schk == 600)//1 minute
+                            waitCount++;
+                            if (waitCount == 600)//1 minute
                             {
                                 waitforexternalcall = false;
                                 throw new ArgumentException("BIZDOcs trayden cevap alınamadı");
@@ -682,12 +682,12 @@ namespace KamuSMController
                     externalcallmethod = "InitiliazeCert";
                     externalargumentexception = null;
                     externalcallreturned = false;
-                    schk = 0;
-                    while (!externalcallreturned && schk < 121)//1 minute
+                    waitCount = 0;
+                    while (!externalcallreturned && waitCount < 121)//1 minute
                     {
                         System.Threading.Thread.Sleep(500);
-                        schk++;
-                        if (schk == 120)
+                        waitCount++;
+                        if (waitCount == 120)
                         {
                             waitforexternalcall = false;
                             throw new ArgumentException("Sertifika yüklenemedi!");
@@ -706,10 +706,10 @@ namespace KamuSMController
                     {
                         waitforexternalcall = false;
                         externalcallmethod = null;
-                        string tm = externalargumentexception;
+                        string trayError = externalargumentexception;
                         externalargumentexception = null;
                         externalcallreturned = false;
-                        throw new Exception(tm);
+                        throw new Exception(trayError);
                     }
 
                 }
@@ -746,8 +746,8 @@ namespace KamuSMController
             {
 
 
-                WebClient webC = new WebClient();
-                byte[] documentContent = webC.DownloadData(documentPath);
+                WebClient webClient = new WebClient();
+                byte[] documentContent = webClient.DownloadData(documentPath);
                 return KamuSM.ESXLongSign.ValidateSignature(documentContent).Replace("\n", "</br>").Replace("\t", "&nbsp").Replace("\r", "");
 
 
@@ -774,14 +774,14 @@ namespace KamuSMController
             if (checkBIZDocsTray())
             {
 
-                int schk = 0;
+                int waitCount = 0;
                 lock (externalCallLock)
                 {
                     while (waitforexternalcall)
                     {
                         System.Threading.Thread.Sleep(100);
-                        schk++;
-                        if (schk == 600)//1 minute
+                        waitCount++;
+                        if (waitCount == 600)//1 minute
                         {
                             waitforexternalcall = false;
                             throw new ArgumentException("BIZDOcs trayden cevap alınamadı");
@@ -800,12 +800,12 @@ namespace KamuSMController
                 externalcallmethod = "MultiDocumentSignP4";
                 externalargumentexception = null;
                 externalcallreturned = false;
-                schk = 0;
-                while (!externalcallreturned && schk < 1210)//10 minutes for multi docs
+                waitCount = 0;
+                while (!externalcallreturned && waitCount < 1210)//10 minutes for multi docs
                 {
                     System.Threading.Thread.Sleep(500);
-                    schk++;
-                    if (schk == 1210)
+                    waitCount++;
+                    if (waitCount == 1210)
                     {
                         waitforexternalcall = false;
                         throw new ArgumentException("SmartCard yöneticisinden cevap alınamadı!");
@@ -824,10 +824,10 @@ namespace KamuSMController
                 {
                     waitforexternalcall = false;
                     externalcallmethod = null;
-                    string tm = externalargumentexception;
+                    string trayError = externalargumentexception;
                     externalargumentexception = null;
                     externalcallreturned = false;
-                    throw new ArgumentException(tm);
+                    throw new ArgumentException(trayError);
                 }
             }
 
@@ -921,14 +921,14 @@ namespace KamuSMController
             if (checkBIZDocsTray())
             {
 
-                int schk = 0;
+                int waitCount = 0;
                 lock (externalCallLock)
                 {
                     while (waitforexternalcall)
                     {
                         System.Threading.Thread.Sleep(100);
-                        schk++;
-                        if (schk == 600)//1 minute
+                        waitCount++;
+                        if (waitCount == 600)//1 minute
                         {
                             waitforexternalcall = false;
                             throw new ArgumentException("BIZDOcs trayden cevap alınamadı");
@@ -947,12 +947,12 @@ namespace KamuSMController
                 externalcallmethod = "MultiDocumentSign";
                 externalargumentexception = null;
                 externalcallreturned = false;
-                schk = 0;
-                while (!externalcallreturned && schk < 1210)//10 minutes
+                waitCount = 0;
+                while (!externalcallreturned && waitCount < 1210)//10 minutes
                 {
                     System.Threading.Thread.Sleep(500);
-                    schk++;
-                    if (schk == 1210)
+                    waitCount++;
+                    if (waitCount == 1210)
                     {
                         waitforexternalcall = false;
                         throw new ArgumentException("SmartCard yöneticisinden cevap alınamadı!");
@@ -971,10 +971,10 @@ namespace KamuSMController
                 {
                     waitforexternalcall = false;
                     externalcallmethod = null;
-                    string tm = externalargumentexception;
+                    string trayError = externalargumentexception;
                     externalargumentexception = null;
                     externalcallreturned = false;
-                    throw new ArgumentException(tm);
+                    throw new ArgumentException(trayError);
                 }
             }
 
@@ -1086,14 +1086,14 @@ namespace KamuSMController
             if (checkBIZDocsTray())
             {
 
-                int schk = 0;
+                int waitCount = 0;
                 lock (externalCallLock)
                 {
                     while (waitforexternalcall)
                     {
                         System.Threading.Thread.Sleep(100);
-                        schk++;
-                        if (schk == 600)//1 minute
+                        waitCount++;
+                        if (waitCount == 600)//1 minute
                         {
                             waitforexternalcall = false;
                             throw new ArgumentException("BIZDOcs trayden cevap alınamadı");
@@ -1111,12 +1111,12 @@ namespace KamuSMController
                 externalcallmethod = "BESSinger";
                 externalargumentexception = null;
                 externalcallreturned = false;
-                schk = 0;
-                while (!externalcallreturned && schk < 121)//1 minute
+                waitCount = 0;
+                while (!externalcallreturned && waitCount < 121)//1 minute
                 {
                     System.Threading.Thread.Sleep(500);
-                    schk++;
-                    if (schk == 120)
+                    waitCount++;
+                    if (waitCount == 120)
                     {
                         waitforexternalcall = false;
                         throw new ArgumentException("SmartCard yöneticisinden cevap alınamadı!");
@@ -1135,10 +1135,10 @@ namespace KamuSMController
                 {
                     waitforexternalcall = false;
                     externalcallmethod = null;
-                    string tm = externalargumentexception;
+                    string trayError = externalargumentexception;
                     externalargumentexception = null;
                     externalcallreturned = false;
-                    throw new ArgumentException(tm);
+                    throw new ArgumentException(trayError);
                 }
             }
 
