@@ -7,7 +7,7 @@ using Xunit;
 public class KpsTests
 {
     [Fact]
-    public void K1_EnumIsWrittenUnderItsContractNameAndReadBack()
+    public void EnumIsWrittenUnderItsContractNameAndReadBack()
     {
         DataContractSerializer serializer = new DataContractSerializer(typeof(CstBilesikKutukServisDoluBilesen));
         MemoryStream stream = new MemoryStream();

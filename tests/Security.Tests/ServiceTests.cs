@@ -13,16 +13,17 @@ using Xunit;
 using Xunit.Abstractions;
 using Xunit.Sdk;
 
-/// <summary>Runs in name order, so H3, which stops the service, comes last.</summary>
-public class ByName : ITestCaseOrderer
+/// <summary>Runs in name order, but the test that stops the service comes last.</summary>
+public class StopLast : ITestCaseOrderer
 {
     public IEnumerable<T> OrderTestCases<T>(IEnumerable<T> testCases) where T : ITestCase
     {
-        return testCases.OrderBy(t => t.TestMethod.Method.Name);
+        return testCases.OrderBy(t => t.TestMethod.Method.Name == nameof(ServiceTests.ProjectProgramsRunWhileTheServiceRuns))
+            .ThenBy(t => t.TestMethod.Method.Name);
     }
 }
 
-[TestCaseOrderer("ByName", "Security.Tests")]
+[TestCaseOrderer("StopLast", "Security.Tests")]
 public class ServiceTests : IClassFixture<ServiceFixture>
 {
     private readonly ServiceFixture service;
@@ -67,14 +68,14 @@ public class ServiceTests : IClassFixture<ServiceFixture>
     }
 
     [Fact]
-    public void H1_PluginFromTheControllerFolderAnswers()
+    public void PluginFromTheControllerFolderAnswers()
     {
         Assert.Equal("true", Ok("?cilCall=true"));
         Assert.Contains(@"C:\EESSigner\ControllerAssemblies", service.Plugin.Location);
     }
 
     [Fact]
-    public void H2_ResponsesCarryTheCorsHeaders()
+    public void ResponsesCarryTheCorsHeaders()
     {
         foreach (HttpResponseMessage response in new[] { FromPage(ServiceFixture.Signer + "?cilCall=true", "http://localhost:18085"),
             FromPage("http://127.0.0.1:19090/ees/Signer?gccShort=true", "http://localhost:18085") })
@@ -96,7 +97,7 @@ public class ServiceTests : IClassFixture<ServiceFixture>
     }
 
     [Fact]
-    public void H3_ProjectProgramsRunWhileTheServiceRuns()
+    public void ProjectProgramsRunWhileTheServiceRuns()
     {
         string pidFile = Path.Combine(service.Projects, "TestRun/pid");
         for (int i = 0; i < 100 && !File.Exists(pidFile); i++)
@@ -118,7 +119,7 @@ public class ServiceTests : IClassFixture<ServiceFixture>
     }
 
     [Fact]
-    public void C1_OnlyLocalOrAllowedCallersAreServed()
+    public void OnlyLocalOrAllowedCallersAreServed()
     {
         Assert.Contains("Request is OK AllowedIPS NOT exist", Ok("?testPrm=x"));
         int logged = Log().Length;
@@ -166,7 +167,7 @@ public class ServiceTests : IClassFixture<ServiceFixture>
     }
 
     [Fact]
-    public void C2_InitialisedCertificateIsDescribed()
+    public void InitialisedCertificateIsDescribed()
     {
         Assert.Equal("true", Ok("?timeStamp=http://tsa.exampleees*1timestamp2&xlong=true"));
         Assert.Equal("\"Test Signer\"", Ok("?gccShort=true"));
@@ -174,7 +175,7 @@ public class ServiceTests : IClassFixture<ServiceFixture>
     }
 
     [Fact]
-    public void C3_SignedDocumentIsPostedBack()
+    public void SignedDocumentIsPostedBack()
     {
         string doc = ServiceFixture.Web + "doc1.txt";
         foreach (string query in new[] { "?documentPath=" + doc + "&pin=1234&xlong=true", "?documentPath=" + doc + "&pin=1234&xlong=false",
@@ -187,7 +188,7 @@ public class ServiceTests : IClassFixture<ServiceFixture>
     }
 
     [Fact]
-    public void C3_SigningErrorsReachTheCaller()
+    public void SigningErrorsReachTheCaller()
     {
         Assert.Contains("Wrong PIN", Refused("?documentPath=" + ServiceFixture.Web + "doc1.txt&pin=0000&xlong=false"));
         // The document downloads, but PostSigned.aspx does not hold "other": its SOAP fault is the error.
@@ -196,7 +197,7 @@ public class ServiceTests : IClassFixture<ServiceFixture>
     }
 
     [Fact]
-    public void C4_EveryDocumentOfTheListIsSigned()
+    public void EveryDocumentOfTheListIsSigned()
     {
         string docs = ServiceFixture.Web + "doc1.txt," + ServiceFixture.Web + "doc2.txt";
         foreach (string query in new[] { "?mdocumentPaths=" + docs + "&mpin=1234&mxlong=false", "?mdocumentPaths=" + docs + "&mpin=1234&mxlong=true",
@@ -209,7 +210,7 @@ public class ServiceTests : IClassFixture<ServiceFixture>
     }
 
     [Fact]
-    public void C5_DocumentIsSignedWithItsSigningTime()
+    public void DocumentIsSignedWithItsSigningTime()
     {
         Assert.Equal("true", Ok("?besdocumentPaths=" + ServiceFixture.Web + "test.txt&bespin=1234"));
         SignedCms cms = Signature("test.txt");
@@ -221,7 +222,7 @@ public class ServiceTests : IClassFixture<ServiceFixture>
     }
 
     [Fact]
-    public void C6_ValidationReportsTheSigner()
+    public void ValidationReportsTheSigner()
     {
         Assert.Equal("true", Ok("?documentPath=" + ServiceFixture.Web + "doc2.txt&pin=1234&xlong=true"));
         string report = Ok("?documentPath=" + ServiceFixture.Web + "doc2.txt.p7s");
@@ -231,7 +232,7 @@ public class ServiceTests : IClassFixture<ServiceFixture>
     }
 
     [Fact]
-    public void C7_TrayProgramAnswersForTheService()
+    public void TrayProgramAnswersForTheService()
     {
         FieldInfo cache = service.Plugin.GetType("KamuSMController.SignerController").GetField("isbizdocsthinclienttrayexist", BindingFlags.Static | BindingFlags.NonPublic);
         ServiceFixture.SetSetting("BIZDocsTray", "true");

@@ -71,7 +71,7 @@ public class X509Tests
 
     [Theory]
     [MemberData(nameof(ExtensionValues))]
-    public void X1_ExtensionValueDecodesToAnEqualValue(Asn1Type value)
+    public void ExtensionValueDecodesToAnEqualValue(Asn1Type value)
     {
         AssertRoundTrip(value);
     }
@@ -85,7 +85,7 @@ public class X509Tests
     }
 
     [Fact]
-    public void X1_DerLeavesOutDefaultsAndTrailingZeroBits()
+    public void DerLeavesOutDefaultsAndTrailingZeroBits()
     {
         Assert.Equal("03020520", Hex(new KeyUsage(new[] { false, false, true, false, false, false, false, false, false })));
         Assert.Equal("3000", Hex(new IssuingDistributionPoint()));
@@ -93,7 +93,7 @@ public class X509Tests
     }
 
     [Fact]
-    public void X2_EmptySizeOneListsAreRefused()
+    public void EmptySizeOneListsAreRefused()
     {
         Assert.Throws<Asn1ConsVioException>(() => Der(new GeneralSubtrees(new GeneralSubtree[0])));
         Assert.Throws<Asn1ConsVioException>(() => Decode<GeneralSubtrees>("3000"));
@@ -107,7 +107,7 @@ public class X509Tests
     }
 
     [Fact]
-    public void X2_ValuesOutsideTheirRangeOrSizeAreRefused()
+    public void ValuesOutsideTheirRangeOrSizeAreRefused()
     {
         Assert.Throws<Asn1ConsVioException>(() => Der(new GeneralSubtree(Dns, -1, 2)));
         Assert.Throws<Asn1ConsVioException>(() => Der(new GeneralSubtree(Dns, 0, -2)));
@@ -121,7 +121,7 @@ public class X509Tests
     }
 
     [Fact]
-    public void X2_MissingRequiredFieldsAreRefused()
+    public void MissingRequiredFieldsAreRefused()
     {
         Assert.Throws<Asn1MissingRequiredException>(() => Decode<GeneralSubtree>("3000"));
         Assert.Throws<Asn1MissingRequiredException>(() => Decode<PolicyInformation>("3000"));
@@ -134,7 +134,7 @@ public class X509Tests
     }
 
     [Fact]
-    public void X2_UnknownChoiceTagsAreRefused()
+    public void UnknownChoiceTagsAreRefused()
     {
         Assert.Throws<Asn1InvalidChoiceOptionException>(() => Decode<Qualifier>("020101"));
         Assert.Throws<Asn1InvalidChoiceOptionException>(() => Decode<GeneralName>("890101"));
@@ -145,7 +145,7 @@ public class X509Tests
     }
 
     [Fact]
-    public void X2_ContentThatDoesNotMatchItsLengthIsRefused()
+    public void ContentThatDoesNotMatchItsLengthIsRefused()
     {
         // [0] says 8 octets but its distribution point uses 7.
         Assert.Throws<Asn1InvalidLengthException>(() => Decode<IssuingDistributionPoint>("300AA008A0058203612E6200"));
@@ -157,7 +157,7 @@ public class X509Tests
     }
 
     [Fact]
-    public void X3_SetOfIsWrittenInDerOrderAndSequenceKeepsItsOrder()
+    public void SetOfIsWrittenInDerOrderAndSequenceKeepsItsOrder()
     {
         RelativeDistinguishedName rdn = new RelativeDistinguishedName(new[] { CommonName, Country });
         Assert.Equal("311F" + "3009060355040613025452" + "30120603550403130B54657374205369676E6572", Hex(rdn));
@@ -187,13 +187,13 @@ public class X509Tests
 
     [Theory]
     [MemberData(nameof(AddressParts))]
-    public void X4_AddressPartDecodesToAnEqualValue(Asn1Type value)
+    public void AddressPartDecodesToAnEqualValue(Asn1Type value)
     {
         AssertRoundTrip(value);
     }
 
     [Fact]
-    public void X4_PresentationAddressesAreSortedAndTeletexFollowsPrintable()
+    public void PresentationAddressesAreSortedAndTeletexFollowsPrintable()
     {
         PresentationAddress address = new PresentationAddress(new PresentationAddress_nAddresses(
             new[] { new Asn1OctetString(new byte[] { 9, 9 }), new Asn1OctetString(new byte[] { 1 }) }));
@@ -203,7 +203,7 @@ public class X509Tests
     }
 
     [Fact]
-    public void X5_PrintWritesTheValueAsIndentedText()
+    public void PrintWritesTheValueAsIndentedText()
     {
         StringWriter text = new StringWriter();
         new PolicyInformation(new[] { 1, 2, 3 }, new PolicyInformation_policyQualifiers(new[] {
